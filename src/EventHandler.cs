@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Unlike System.EventHandler, takes one object argument and no EventArgs.
+/// </summary>
+public delegate void EventHandler(object obj);
