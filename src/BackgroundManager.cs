@@ -12,7 +12,8 @@ public class BackgroundManager : MonoBehaviour
 		VolcanoTunnel = 3,
 		SnowStorm = 4,
 		HalloweenFestival = 5,
-		ChallengeRoad = 6
+		ChallengeRoad = 6,
+		Max = 7
 	}
 
 	private static BackgroundManager _sharedInstance;

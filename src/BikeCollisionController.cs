@@ -54,7 +54,7 @@ public class BikeCollisionController : MonoBehaviour
 				
 				// These three themes give 10 gold per knocked object, and every other theme gives
 				// 20.
-				if(BackgroundManager.GetSharedInstance().GetBackgroundTheme() == BackgroundManager.BackgroundTheme.Downtown ||
+				if(BackgroundManager.GetSharedInstance().GetBackgroundTheme() == BackgroundManager.BackgroundTheme.WheatField ||
 					BackgroundManager.GetSharedInstance().GetBackgroundTheme() == BackgroundManager.BackgroundTheme.JungleForest ||
 					BackgroundManager.GetSharedInstance().GetBackgroundTheme() == BackgroundManager.BackgroundTheme.ExpressRailway)
 				{
@@ -143,7 +143,7 @@ public class BikeCollisionController : MonoBehaviour
 			{
 				case ObjectManager.ObjectType.DamagedCar:
 					// Damaged cars hurt less in Downtown (30) than in other themes (40).
-					if(BackgroundManager.GetSharedInstance().GetBackgroundTheme() == BackgroundManager.BackgroundTheme.Downtown)
+					if(BackgroundManager.GetSharedInstance().GetBackgroundTheme() == BackgroundManager.BackgroundTheme.WheatField)
 					{
 						ProcessNormalCollision(30, 0.3f, coll, "Sounds/Crash/SFX_Crash_Car_3D", 
 							Util.GetVelocityVector3(new Vector3(0.0f, 1.0f, 5.0f), PlayerController.GetSharedInstance().GetVelocity() * 0.7f));

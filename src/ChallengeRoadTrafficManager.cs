@@ -297,7 +297,7 @@ public class ChallengeRoadTrafficManager : MonoBehaviour
 	
 	void Update()
 	{
-		if(GameManager.GetSharedInstance().GetGameState() == GameManager.GameState.Play &&
+		if(GameManager.GetSharedInstance().GetGameState() == GameManager.GameState.Playing &&
 			BackgroundManager.GetSharedInstance().GetBackgroundTheme() == BackgroundManager.BackgroundTheme.ChallengeRoad)
 		{
 			// twisting

@@ -200,7 +200,7 @@ public class CouponUIController : MonoBehaviour
 						UnlockUIController controller = obj.GetComponent<UnlockUIController>();
 						controller.GetBikeFromCoupon(2, 0, ProcessGetBikeOkButton);
 
-						if (GameDataManager.GetBikeUnlockState(3) != ShopUIController.BikeUnlockState.NotOwn)
+						if (GameDataManager.GetBikeUnlockState(3) != ShopUIController.BikeUnlockState.Locked)
 						{
 							// 오너 또는 마스터
 							GameDataManager.SetBikeUnlockState(2, ShopUIController.BikeUnlockState.Master);

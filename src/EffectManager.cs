@@ -152,7 +152,7 @@ public class EffectManager : MonoBehaviour
 		obj.transform.localPosition = Vector3.zero;
 	}
 
-	public void PlayGetCoinsEffect(Vector3 pos, int count, int value, bool isCoin, bool isMission)
+	public void PlayGetCoinsEffect(Vector3 pos, int count, int value, bool isCoin, bool isMission = false)
 	{
 		GameObject obj = (GameObject)Instantiate(Resources.Load("Prefab/Effect/GetCoinsEffect"));
 		obj.transform.parent = GameUIController.GetSharedInstance().GetGameUITransform();
@@ -163,7 +163,7 @@ public class EffectManager : MonoBehaviour
 		obj.GetComponent<GetCoinSackEffectController>().CreateCoin(count, value, GameUIController.GetSharedInstance().GetGoldUIPos(), isCoin, isMission);
 	}
 
-	public void PlayGetBucksEffect(Vector3 pos, int count, int value, bool isMission)
+	public void PlayGetBucksEffect(Vector3 pos, int count, int value = 1, bool isMission = false)
 	{
 		GameObject obj = (GameObject)Instantiate(Resources.Load("Prefab/Effect/GetCoinsEffect"));
 		obj.transform.parent = GameUIController.GetSharedInstance().GetGameUITransform();

@@ -56,7 +56,7 @@ public class FeverTrailerController : MonoBehaviour
 		// The coin reward depends on the theme: these three themes pay 10 gold, every other theme
 		// pays 20.
 		var currBackgroundTheme = BackgroundManager.GetSharedInstance().GetBackgroundTheme();												//테마에 따라 코인 자동습득량이 다름
-		if ((currBackgroundTheme == BackgroundManager.BackgroundTheme.FairyTaleVillage) || (currBackgroundTheme == BackgroundManager.BackgroundTheme.JungleForest) || (currBackgroundTheme == BackgroundManager.BackgroundTheme.ExpressRailway))
+		if ((currBackgroundTheme == BackgroundManager.BackgroundTheme.WheatField) || (currBackgroundTheme == BackgroundManager.BackgroundTheme.JungleForest) || (currBackgroundTheme == BackgroundManager.BackgroundTheme.ExpressRailway))
 		{
 			EffectManager.GetSharedInstance().PlayGetCoinsEffect(GameUIController.GetSharedInstance().GetUICenterPosition(), 10, 1, PlayerController.GetSharedInstance().GetIsBoost() == false, false);
 			GameUIController.GetSharedInstance().PlayGetGoldUIEffect(10, 2.0f);				
@@ -82,7 +82,7 @@ public class FeverTrailerController : MonoBehaviour
 		rig.velocity = randomVector * 50.0f;
 		
 		var currBackgroundTheme = BackgroundManager.GetSharedInstance().GetBackgroundTheme();
-		if ((currBackgroundTheme == BackgroundManager.BackgroundTheme.FairyTaleVillage) || (currBackgroundTheme == BackgroundManager.BackgroundTheme.JungleForest) || (currBackgroundTheme == BackgroundManager.BackgroundTheme.ExpressRailway))
+		if ((currBackgroundTheme == BackgroundManager.BackgroundTheme.WheatField) || (currBackgroundTheme == BackgroundManager.BackgroundTheme.JungleForest) || (currBackgroundTheme == BackgroundManager.BackgroundTheme.ExpressRailway))
 		{
 			EffectManager.GetSharedInstance().PlayGetCoinsEffect(GameUIController.GetSharedInstance().GetUICenterPosition(), 10, 1, PlayerController.GetSharedInstance().GetIsBoost() == false, false);	
 			GameUIController.GetSharedInstance().PlayGetGoldUIEffect(10, 2.0f);

@@ -236,7 +236,7 @@ public class GameDataManager : MonoBehaviour
     /// <summary>
     /// Bike and colour are written together; they are read back by separate getters.
     /// </summary>
-    public static void SetNewUnlockedBikeIndex(int bikeIndex, int bikeColor)
+    public static void SetNewUnlockedBikeIndex(int bikeIndex, int bikeColor = 0)
     {
         PlayerPrefs.SetInt(GameDataType.NewUnlockedBikeIndex.ToString(), bikeIndex);
         PlayerPrefs.SetInt(GameDataType.NewUnlockedColorIndex.ToString(), bikeColor);

@@ -67,7 +67,7 @@ public class GetCoinSackEffectController : MonoBehaviour
 		_isTutorialClear = false;
     }
 
-	public void CreateBucks(int count, int value, Vector3 targetPos, bool isMission, bool isMainScene = false)
+	public void CreateBucks(int count, int value, Vector3 targetPos, bool isMission = false, bool isMainScene = false)
 	{
 		for (int i = 0; i < count; ++i)
 		{

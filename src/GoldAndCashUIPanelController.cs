@@ -175,7 +175,7 @@ public class GoldAndCashUIPanelController : MonoBehaviour
 	/// Both labels are refreshed from GameDataManager on every call, shown or hidden, so the panel
 	/// never slides in with stale balances.
 	/// </summary>
-	public void SetOnOff( bool isOn, bool isTween )
+	public void SetOnOff( bool isOn, bool isTween = false )
 	{
 		SetGold( GameDataManager.GetGold() );
 		SetCash( GameDataManager.GetCash() );

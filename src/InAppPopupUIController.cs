@@ -436,7 +436,7 @@ public class InAppPopupUIController : MonoBehaviour
 	
 	private IEnumerator PurchaseStarterPack() {
 		
-		if (GameDataManager.GetBikeUnlockState(4) != ShopUIController.BikeUnlockState.Lock) {
+		if (GameDataManager.GetBikeUnlockState(4) != ShopUIController.BikeUnlockState.Locked) {
 			GameDataManager.SetBikeUnlockState(3 , ShopUIController.BikeUnlockState.Master);
 		} else {
 			GameDataManager.SetBikeUnlockState(3 , ShopUIController.BikeUnlockState.Own);

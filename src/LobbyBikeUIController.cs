@@ -218,7 +218,7 @@ public class LobbyBikeUIController : MonoBehaviour {
 			// Runs only for bikes not yet owned. If the second colour is already unlocked, it
 			// becomes the stored default, because the first colour cannot be used until the bike
 			// is bought.
-			if(GameDataManager.GetBikeUnlockState(i) == ShopUIController.BikeUnlockState.NotYet
+			if(GameDataManager.GetBikeUnlockState(i) == ShopUIController.BikeUnlockState.Locked
 			|| GameDataManager.GetBikeUnlockState(i) == ShopUIController.BikeUnlockState.Unlock) {
 				
 				// if gold bike not unlocked, set default color is Blue
@@ -424,7 +424,7 @@ public class LobbyBikeUIController : MonoBehaviour {
 		TweenManager.GetSharedInstance().PositionEaseDelay(_bikeBuyUIAnchor, TweenManager.EaseType.EaseOutQuint, Vector3.zero, 0.3f, 0.1f);
 		
 		if(colorIndex == 0) {
-			if(GameDataManager.GetBikeUnlockState(bikeIndex) == ShopUIController.BikeUnlockState.NotYet) {
+			if(GameDataManager.GetBikeUnlockState(bikeIndex) == ShopUIController.BikeUnlockState.Locked) {
 				// A bike that is not yet unlocked shows the cash unlock layout and the circle
 				// animation. A bike that is unlocked but not bought shows the gold buy layout.
 				SetBikeUnlockAndBuyUI(false);
@@ -727,7 +727,7 @@ public class LobbyBikeUIController : MonoBehaviour {
 		
 		int currBikeIndex = ShopUIController.GetSharedInstance().GetSelectedBikeIndex();
 		
-		if(GameDataManager.GetBikeUnlockState(currBikeIndex) == ShopUIController.BikeUnlockState.NotYet) {
+		if(GameDataManager.GetBikeUnlockState(currBikeIndex) == ShopUIController.BikeUnlockState.Locked) {
 			
 			if(currBikeIndex == Constants._bikeCount-1) {
 				// show popup for unlocking last bike
@@ -791,7 +791,7 @@ public class LobbyBikeUIController : MonoBehaviour {
 					GameDataManager.SetBikeUnlockState(currBikeIndex, ShopUIController.BikeUnlockState.Master);
 				}
 				else {
-					if(GameDataManager.GetBikeUnlockState(currBikeIndex+1) != ShopUIController.BikeUnlockState.NotYet) {
+					if(GameDataManager.GetBikeUnlockState(currBikeIndex+1) != ShopUIController.BikeUnlockState.Locked) {
 						GameDataManager.SetBikeUnlockState(currBikeIndex, ShopUIController.BikeUnlockState.Master);
 					}
 					else {
@@ -943,7 +943,7 @@ public class LobbyBikeUIController : MonoBehaviour {
 		// re-mastery distance instead of the unlock requirement. SetBikeProgress repeats the same
 		// choice and must stay in step with this.
 		if(currBikeIndex == Constants._bikeCount-1
-			|| GameDataManager.GetBikeUnlockState(currBikeIndex+1) != ShopUIController.BikeUnlockState.NotYet) {
+			|| GameDataManager.GetBikeUnlockState(currBikeIndex+1) != ShopUIController.BikeUnlockState.Locked) {
 			
 			maxMasterDistance = Constants._reMasterDistance[currBikeIndex];
 		}
@@ -993,7 +993,7 @@ public class LobbyBikeUIController : MonoBehaviour {
 			// For other colours, only the next bike's lock state decides between the next-bike
 			// preview and the reward.
 			if(currBikeIndex < Constants._bikeCount-1
-			   && GameDataManager.GetBikeUnlockState(currBikeIndex+1) == ShopUIController.BikeUnlockState.NotYet) {
+			   && GameDataManager.GetBikeUnlockState(currBikeIndex+1) == ShopUIController.BikeUnlockState.Locked) {
 
 				_masterNextBikeSprite.enabled = true;
 				_masterNextBikeLockSprite.enabled = true;
@@ -1036,7 +1036,7 @@ public class LobbyBikeUIController : MonoBehaviour {
 		int currBikeIndex = ShopUIController.GetSharedInstance().GetSelectedBikeIndex();
 		float maxMasterDistance = Constants._bikeRequiredMasterDistance[currBikeIndex];
 		if(currBikeIndex == Constants._bikeCount-1
-			|| GameDataManager.GetBikeUnlockState(currBikeIndex+1) != ShopUIController.BikeUnlockState.NotYet) {
+			|| GameDataManager.GetBikeUnlockState(currBikeIndex+1) != ShopUIController.BikeUnlockState.Locked) {
 			
 			maxMasterDistance = Constants._reMasterDistance[currBikeIndex];
 		}

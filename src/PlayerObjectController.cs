@@ -185,7 +185,7 @@ public class PlayerObjectController : MonoBehaviour
 
 						AudioManager.GetSharedInstance().PlayAudioSource("Jump Voice" + Random.Range(0, 3));
 
-						if(GameUIController.GetSharedInstance().GetMissionType() == GameUIController.MissionType.Standard || 
+						if(GameUIController.GetSharedInstance().GetMissionType() == GameUIController.MissionType.JumpX10 || 
 						   GameUIController.GetSharedInstance().GetMissionType() == GameUIController.MissionType.JumpX30)
 						{
 							BackgroundManager.BackgroundTheme curTheme = BackgroundManager.GetSharedInstance().GetBackgroundTheme();

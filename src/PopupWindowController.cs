@@ -117,10 +117,10 @@ public class PopupWindowController : MonoBehaviour {
 	public void SetOnSystemPopupWithLocalizationId (
 		string 		titleScriptId,	//메인 타이틀 메시지
 		string 		textScriptId,	//디테일 메시지
-		EventHandler 	okButtonEventHdr,
-		object 		okParam,
-		EventHandler 	cancelButtonEventHdr,
-		object 		cancelParam,
+		EventHandler 	okButtonEventHdr = null,
+		object 		okParam = null,
+		EventHandler 	cancelButtonEventHdr = null,
+		object 		cancelParam = null,
 		bool   		isOnlyOkButton = false)
 	{
 		_panel.enabled = true;

@@ -420,7 +420,7 @@ public class ResultUIController : MonoBehaviour
 		}
 		
 		// Score 보고
-		PlugInManager.GetInstance().ReportMyScore(distance);
+		PlugInManager.GetInstance().ReportMyScore(distance, null);
 
 		// Flurry Game Over Log
 		PlugInManager.GetInstance().FlurryLogEventSend("StageClear", "GameOver", (stageIndex + 1) + "_" + theme.ToString());
@@ -850,11 +850,11 @@ public class ResultUIController : MonoBehaviour
 				if(targetDistance >= _requiredMasterDistance || (GameDataManager.GetBikeMasterDistance(_bikeIndex) > (Constants._bikeRequiredMasterDistance[_bikeIndex] * 0.5f)))
 				{
 					// Master pack not shown yet and the last bike still locked
-					if(GameDataManager.GetIsMasterPackExpose() == false && GameDataManager.GetBikeUnlockState(ShopUIController.BikeType.Starhover) == ShopUIController.BikeUnlockState.Locked)
+					if(GameDataManager.GetIsMasterPackExpose() == false && GameDataManager.GetBikeUnlockState((int)ShopUIController.BikeType.Starhover) == ShopUIController.BikeUnlockState.Locked)
 					{
 						GameDataManager.SetIsMasterPackExpose(true);
 						
-						InAppPopupUIController.GetSharedInstance().SetOnUI(_bikeIndex == (int)ShopUIController.BikeType.BlackStorm ?InAppPopupUIController.PurchaseRoute.MasterBlackStorm : InAppPopupUIController.PurchaseRoute.MasterLightWing, InAppPopupUIController.IAP_TabState.MasterTab, new EventHandler(SetGoldAndCash));
+						InAppPopupUIController.GetSharedInstance().SetOnUI(_bikeIndex == (int)ShopUIController.BikeType.BlackStorm ?InAppPopupUIController.PurchaseRoute.BlackStormMaster : InAppPopupUIController.PurchaseRoute.LightMagicMaster, InAppPopupUIController.IAP_TabState.MasterTab, new EventHandler(SetGoldAndCash));
 						PlugInManager.GetInstance().FlurryLogEventSend("Purchase_Pack", _bikeIndex == (int)ShopUIController.BikeType.BlackStorm ? "BlackStormMaster" : "LightMagicMaster", "MasterPackOpen");
 
 						_gaugeParticle.gameObject.SetActive(false);
@@ -1093,7 +1093,7 @@ public class ResultUIController : MonoBehaviour
         // SetActiveTime, and the notification is set for three hours.
         if(GameDataManager.GetIsStarterPackExpose() == false)
 		{
-			if(GameDataManager.GetBikeUnlockState(ShopUIController.BikeType.BlackStorm) == ShopUIController.BikeUnlockState.Locked || GameDataManager.GetBikeUnlockState(ShopUIController.BikeType.BlackStorm) == ShopUIController.BikeUnlockState.Unlock)
+			if(GameDataManager.GetBikeUnlockState((int)ShopUIController.BikeType.BlackStorm) == ShopUIController.BikeUnlockState.Locked || GameDataManager.GetBikeUnlockState((int)ShopUIController.BikeType.BlackStorm) == ShopUIController.BikeUnlockState.Unlock)
 			{
 				GameDataManager.SetIsStarterPackExpose(true);
 				GameDataManager.SetIsStarterPackNoti(true);
@@ -1117,7 +1117,7 @@ public class ResultUIController : MonoBehaviour
 	
 		}
 		// 트라이얼 봤는데 마스터 안한 경우 마스터팩 오픈
-		else if(GameDataManager.GetBikeUnlockState(ShopUIController.BikeType.Starhover) != ShopUIController.BikeUnlockState.Master && GameDataManager.GetIsHoverStarTrial() == true && GameDataManager.GetIsMasterPackExpose() == false)
+		else if(GameDataManager.GetBikeUnlockState((int)ShopUIController.BikeType.Starhover) != ShopUIController.BikeUnlockState.Master && GameDataManager.GetIsHoverStarTrial() == true && GameDataManager.GetIsMasterPackExpose() == false)
 		{
 			GameDataManager.SetIsMasterPackExpose(true);
 			GameDataManager.SetIsMasterPackNoti(true);

@@ -13,6 +13,7 @@ public class ShopUIController : MonoBehaviour
 		Own,
 		Master
 	}
+	public enum BikeType { BlackStorm = 3, LightMagic = 4, Starhover = 5 }
 	#endregion
 
 	#region Private variable
@@ -874,7 +875,7 @@ public class ShopUIController : MonoBehaviour
 	/// <param name="isColorChange">If set to <c>true</c> is color change.</param>
 	/// <param name="bikeIndex">Bike index.</param>
 	/// <param name="bikeColorIndex">Bike color index.</param>
-	public void SetBike(bool isTween, bool isColorChange, int bikeIndex, int bikeColorIndex)
+	public void SetBike(bool isTween, bool isColorChange, int bikeIndex, int bikeColorIndex = 0)
 	{
 		// Places every bike on the ring of position nodes so that the chosen bike lands on node 0
 		// and the rest follow in index order, wrapping at the end. With 6 bikes and bikeIndex 4,
@@ -1017,7 +1018,7 @@ public class ShopUIController : MonoBehaviour
 	/// </summary>
 	/// <param name="bikeIndex">Bike index.</param>
 	/// <param name="isBuyAni">If set to <c>true</c> is buy ani.</param>
-	public void SetCharacter(int bikeIndex, int colorIndex, bool isBuyAni)
+	public void SetCharacter(int bikeIndex, int colorIndex, bool isBuyAni = false)
 	{
 		if(!isBuyAni)
 		{

@@ -153,7 +153,7 @@ public class SpecialBikeUnlockUIController : MonoBehaviour {
 	/// </summary>
 	void SpecialBikeUIOpen(object obj)
 	{
-		if( GameDataManager.GetBikeUnlockState(5) == ShopUIController.BikeUnlockState.Lock )
+		if( GameDataManager.GetBikeUnlockState(5) == ShopUIController.BikeUnlockState.Locked )
 		{
 			SetOnOffSpecialBikeUI(true);
 			
