@@ -54,7 +54,9 @@ public static class SceneTable
 		{
 			Engine.Placeholder("Main Camera", typeof(Camera), typeof(CameraController)).tag = "MainCamera";
 			Engine.Placeholder("Directional light", typeof(ThemeLightController));
-			Engine.Placeholder("GameManager", typeof(GameManager));
+			// The tile counts are inspector values; WheatField's last phase draws tiles 11 up to this count
+			// (23 on, the truck tiles are picked apart), so the default of 1 would leave its bag empty.
+			Engine.Placeholder("GameManager", typeof(GameManager)).GetComponent<GameManager>()._wheatFieldObjectTileCount = 23;
 			GameObject ui = Engine.Placeholder("UI Root", typeof(UIRoot), typeof(GameUIController));
 			Child(ui, "Panel/UIAnchor/CollectionUIAnchor", typeof(CollectionUIController));
 			Child(ui, "PauseUI", typeof(PauseUIController));

@@ -278,7 +278,8 @@ public class PlayerController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each stage opens with its own camera shot; the wheat field's is set by GameManager.
+	/// Each stage opens with its own camera shot; the wheat field's and the tutorial's are set by
+	/// GameManager.
 	/// </summary>
 	public void SetTheme(BackgroundManager.BackgroundTheme theme)
 	{
@@ -306,6 +307,8 @@ public class PlayerController : MonoBehaviour
 				// Both side lanes start with an express train coming at the rider.
 				TrainController.GetSharedInstance().SetOnStartTrain();
 				CameraController.GetSharedInstance().SetCameraState(CameraController.CameraState.ChangeRailroadActionEnd);
+				// The shot watches the trains, then turns to the rider; after it the camera follows.
+				StartCoroutine(OpeningShotCoroutine(CameraController.CameraState.ChangeRailroadActionEnd, 5.0f));
 				break;
 
 			case BackgroundManager.BackgroundTheme.VolcanoTunnel:
@@ -320,17 +323,26 @@ public class PlayerController : MonoBehaviour
 				// The rider waits behind the gate; the gate releases it as it opens.
 				SetVelocityMultiply(0f);
 				CameraController.GetSharedInstance().SetCameraState(CameraController.CameraState.ChangeChallengeRoadActionEnd);
-				StartCoroutine(ChallengeRoadCameraCoroutine());
+				// The gate opens after 1.2 s and the cop cars chase from 2 s; then the camera follows.
+				StartCoroutine(OpeningShotCoroutine(CameraController.CameraState.ChangeChallengeRoadActionEnd, 2.5f));
+				break;
+
+			default:
+				// No opening shot: the camera follows from the start (GameManager sets the wheat
+				// field's own after this).
+				CameraController.GetSharedInstance().SetCameraState(CameraController.CameraState.Run);
 				break;
 		}
 	}
 
-	IEnumerator ChallengeRoadCameraCoroutine()
+	/// <summary>
+	/// Hands a stage's opening shot that has no end of its own back to the follow camera.
+	/// </summary>
+	IEnumerator OpeningShotCoroutine(CameraController.CameraState shotState, float duration)
 	{
-		// The gate opens after 1.2 s and the cop cars chase from 2 s; then the camera follows.
-		yield return new WaitForSeconds(2.5f);
+		yield return new WaitForSeconds(duration);
 
-		if(CameraController.GetSharedInstance().GetCameraState() == CameraController.CameraState.ChangeChallengeRoadActionEnd)
+		if(CameraController.GetSharedInstance().GetCameraState() == shotState)
 		{
 			CameraController.GetSharedInstance().SetCameraState(CameraController.CameraState.Run);
 		}

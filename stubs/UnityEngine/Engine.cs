@@ -117,8 +117,18 @@ namespace UnityEngine
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b == null) { if (c is IFrameUpdate) _engineComponents.Add(c); return; }
 			_behaviours.Add(b);
+			if (go.isPlaceholder) FillFields(b, go);
 			if (_suspended != null) { _suspended.Add(b); return; }
 			Activate(b);
+		}
+
+		// A placeholder had the component all along: it awakes even where its object is inactive now.
+		internal static Component AddToPlaceholder(GameObject go, Type type)
+		{
+			Component c = go.AddComponent(type);
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b != null && !b._awoken && go._inScene && _suspended == null) { b._awoken = true; Call(b, "Awake"); }
+			return c;
 		}
 
 		static void Activate(MonoBehaviour b)
@@ -472,6 +482,48 @@ namespace UnityEngine
 				return copy;
 			}
 			return value;
+		}
+
+		// What the scene or prefab would have set in a game script's serialized fields is not shipped
+		// either: each empty one of an engine type gets a blank placeholder (an object of its own under
+		// the script's, a blank asset, or an array of PlaceholderArrayLength of them).
+		public const int PlaceholderArrayLength = 8;
+		static void FillFields(object target, GameObject owner)
+		{
+			for (Type t = target.GetType(); t != null && t.Assembly.GetName().Name == "Assembly-CSharp"; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(All | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsStatic || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(target) != null) continue;
+					object value = Blank(f.FieldType, f.Name, owner);
+					if (value != null) f.SetValue(target, value);
+				}
+			}
+		}
+
+		static object Blank(Type type, string name, GameObject owner)
+		{
+			if (type.IsArray)
+			{
+				Type element = type.GetElementType();
+				if (!typeof(Object).IsAssignableFrom(element) && !(element.IsClass && element.IsSerializable)) return null;
+				Array a = Array.CreateInstance(element, PlaceholderArrayLength);
+				for (int i = 0; i < a.Length; i++) a.SetValue(Blank(element, name + i, owner), i);
+				return a;
+			}
+			if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(Engine).Assembly))
+			{
+				GameObject child = owner.transform.Find(name).gameObject;
+				return type == typeof(GameObject) ? (object)child : type == typeof(Transform) ? child.transform : child.GetComponent(type);
+			}
+			if (typeof(Object).IsAssignableFrom(type)) return type.IsAbstract || typeof(Component).IsAssignableFrom(type) ? null : Activator.CreateInstance(type);
+			if (type.IsClass && type.IsSerializable && type != typeof(string) && type.GetConstructor(Type.EmptyTypes) != null)
+			{
+				object o = Activator.CreateInstance(type);
+				FillFields(o, owner);
+				return o;
+			}
+			return null;
 		}
 
 		// ---- physics contacts ----

@@ -108,7 +108,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in _components) if (!c._destroyed && type.IsInstanceOfType(c)) return c;
-			if (isPlaceholder && !type.IsAbstract && typeof(Component).IsAssignableFrom(type)) return AddComponent(type);
+			if (isPlaceholder && !type.IsAbstract && typeof(Component).IsAssignableFrom(type)) return Engine.AddToPlaceholder(this, type);
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }

@@ -66,7 +66,7 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			_up.Clear();
-			foreach (KeyCode k in _pendingUp.Where(k => !_down.Contains(k)).ToArray()) { _up.Add(k); _held.Remove(k); _pendingUp.Remove(k); }
+			foreach (KeyCode k in _pendingUp.Where(k => _down.Contains(k)).ToArray()) { _up.Add(k); _held.Remove(k); _pendingUp.Remove(k); }
 			_down.Clear();
 		}
 		internal static void Reset() { _down.Clear(); _held.Clear(); _up.Clear(); _pendingUp.Clear(); }
