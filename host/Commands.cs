@@ -21,6 +21,8 @@ public static class Commands
 			case "click":
 			{
 				GameObject go = Find(arg);
+				// A tap is also the engine's mouse button 0 (touches drive it): down this frame, up the next.
+				Input.PressKey(KeyCode.Mouse0);
 				Press(go, true);
 				Press(go, false);
 				go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -11,6 +11,15 @@ public static class SceneTable
 
 	public static void Register()
 	{
+		// The nodes that the game searches for by name (Util.SearchHierarchyForNode) in prefab content.
+		string[] bikeNodes = { "FrontBoostEffect", "RearBoostEffect", "Front_Friction_Point", "Back_Friction_Point" };
+		for (int i = 0; i < 5; i++) Engine.PlaceholderNodes["Bike_" + i] = bikeNodes;
+		Engine.PlaceholderNodes["Bike_5"] = new[] { "LeftBoostEffect", "RightBoostEffect", "LeftJetEffect", "RightJetEffect", "Front_Friction_Point", "Back_Friction_Point" };
+		Engine.PlaceholderNodes["Bike_6"] = bikeNodes;
+		Engine.PlaceholderNodes["ChasingCop"] = new[] { "SkidDust", "CarDustLeft", "CarDustRight" };
+		Engine.PlaceholderNodes["NormalFallingTrailler"] = Engine.PlaceholderNodes["BigFallingTrailler"] = new[] { "FrontSpark", "RearSpark" };
+		Engine.PlaceholderNodes["GhostFlameRing"] = Engine.PlaceholderNodes["GhostFlameRingSecond"] = new[] { "ItemNode" };
+
 		// The splash scene: CISceneManager on the UI root, LocalizationManager beside it.
 		Engine.Scenes[FirstScene] = () =>
 		{

@@ -142,7 +142,7 @@ public class BikeCollisionController : MonoBehaviour
 			switch(objType)
 			{
 				case ObjectManager.ObjectType.DamagedCar:
-					// Damaged cars hurt less in Downtown (30) than in other themes (40).
+					// Damaged cars hurt less in WheatField (30) than in other themes (40).
 					if(BackgroundManager.GetSharedInstance().GetBackgroundTheme() == BackgroundManager.BackgroundTheme.WheatField)
 					{
 						ProcessNormalCollision(30, 0.3f, coll, "Sounds/Crash/SFX_Crash_Car_3D", 

@@ -87,7 +87,7 @@ public class ObjectController : MonoBehaviour
 
             // #region 기름 (루미너스 시티, TV 특급열차)
             case ObjectManager.ObjectType.Oil:
-                // Oil appears only in the LuminusCity and ExpressRailway themes.
+                // Oil appears only in the WheatField and ExpressRailway themes.
                 if (_theme != BackgroundManager.BackgroundTheme.WheatField && _theme != BackgroundManager.BackgroundTheme.ExpressRailway)
                     gameObject.SetActive(false);
                 break;

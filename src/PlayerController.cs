@@ -113,7 +113,15 @@ public class PlayerController : MonoBehaviour
 	{
 		// Set first, so anything the bike creation wakes up finds this instance.
 		_sharedInstance = this;
+
+		// The rider's trigger volume: pickups, hazards and the course markers report to this
+		// object (PlayerObjectController), which moves by code, hence the kinematic body.
 		gameObject.tag = "PlayerTag";
+		BoxCollider triggerCollider = gameObject.AddComponent<BoxCollider>();
+		triggerCollider.isTrigger = true;
+		triggerCollider.center = new Vector3(0f, 1.0f, 0f);
+		triggerCollider.size = new Vector3(1.0f, 2.0f, 2.5f);
+		gameObject.AddComponent<Rigidbody>().isKinematic = true;
 
 		// The tutorial rides its own bike, 6; a run rides the selected one.
 		_originBikeIndex = GameDataManager.GetSelectedBikeIndex();

@@ -14,10 +14,10 @@ public static class Play
 		return Start(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json"));
 	}
 
-	// A new start on the given save file (a later start of the same player).
-	public static string Start(string prefsFile)
+	// A new start on the given save file (a later start of the same player), in a device language.
+	public static string Start(string prefsFile, string language = "en")
 	{
-		Environment.SetEnvironmentVariable("GAME_LANGUAGE", "en");
+		Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
 		PlayerPrefs.FilePath = prefsFile;
 		Engine.Reset();
 		SceneTable.Register();

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 
+// Jobs 1, 2 and 20: the start, the device language, saved data.
 public class StartTests
 {
 	[Fact]
@@ -10,6 +11,45 @@ public class StartTests
 		Play.Until(() => Application.loadedLevelName != SceneTable.FirstScene, 5);
 		Assert.Equal("GameLoadingScene", Application.loadedLevelName);
 		Assert.Equal("Bike Runner", LocalizationManager.GetSharedInstance().GetScript("TITLE", false));
+		Assert.Equal(6, GameDataManager.GetSelectedBikeIndex());
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void SavedDataLastsToTheNextStartWhichGoesToTheMainMenu()
+	{
+		string save = Play.Start();
+		Engine.Frame();
+		GameDataManager.SetIsTutorialClear(true);
+		Engine.Frame();
+
+		Play.Start(save);
+		Play.Until(() => Application.loadedLevelName != SceneTable.FirstScene, 5);
+		Assert.Equal("MainMenuScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void KoreanDeviceGetsKoreanTextsAndFont()
+	{
+		Play.Start(Play.Start(), "ko");
+		Engine.Frame();
+		LocalizationManager texts = LocalizationManager.GetSharedInstance();
+		Assert.Equal(1, texts.GetLocalIndex());
+		Assert.Equal("바이크 러너", texts.GetScript("TITLE", false));
+		UILabel label = new GameObject("Label").AddComponent<UILabel>();
+		texts.SetLabelLocalization("TITLE", ref label);
+		Assert.Equal("NanumBarunGothic", label.trueTypeFont.name);
+	}
+
+	[Fact]
+	public void ArabicTextsAreShapedForALeftToRightLabel()
+	{
+		Play.Start(Play.Start(), "ar");
+		Engine.Frame();
+		string title = LocalizationManager.GetSharedInstance().GetScript("TITLE", false);
+		// "راكب الدراجة" joined into presentation forms, last letter first.
+		Assert.Equal(14, LocalizationManager.GetSharedInstance().GetLocalIndex());
+		Assert.Equal('\uFE94', title[0]);
+		Assert.All(title.Replace(" ", ""), c => Assert.InRange(c, '\uFE70', '\uFEFF'));
 	}
 }

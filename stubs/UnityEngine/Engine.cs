@@ -53,10 +53,29 @@ namespace UnityEngine
 		internal static void AddRoot(GameObject go) { if (!_roots.Contains(go)) _roots.Add(go); }
 		internal static void RemoveRoot(GameObject go) { _roots.Remove(go); }
 
+		// The host's table of the named nodes that a placeholder of the given name holds, for the game's
+		// searches by name through a hierarchy (Find makes the others on demand).
+		public static readonly Dictionary<string, string[]> PlaceholderNodes = new Dictionary<string, string[]>();
+
+		internal static GameObject NewPlaceholder(string name, bool inScene, Transform parent)
+		{
+			GameObject go = new GameObject(name, inScene) { isPlaceholder = true };
+			if (parent != null)
+			{
+				go.transform._parent = parent;
+				go._inScene = parent._gameObject._inScene;
+				parent._children.Add(go.transform);
+			}
+			string[] nodes;
+			if (PlaceholderNodes.TryGetValue(name, out nodes))
+				foreach (string node in nodes) go.transform.Find(node);
+			return go;
+		}
+
 		// Makes a root object that stands for scene content that is not shipped (a placeholder).
 		public static GameObject Placeholder(string name, params Type[] components)
 		{
-			GameObject go = new GameObject(name) { isPlaceholder = true };
+			GameObject go = NewPlaceholder(name, true, null);
 			foreach (Type t in components) go.AddComponent(t);
 			return go;
 		}

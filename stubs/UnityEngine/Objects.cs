@@ -284,12 +284,7 @@ namespace UnityEngine
 				if (next == null)
 				{
 					if (!t._gameObject.isPlaceholder) return null;
-					GameObject child = new GameObject(part, false) { isPlaceholder = true };
-					child._activeSelf = true;
-					child.transform._parent = t;
-					child._inScene = t._gameObject._inScene;
-					t._children.Add(child.transform);
-					next = child.transform;
+					next = Engine.NewPlaceholder(part, false, t).transform;
 				}
 				t = next;
 			}

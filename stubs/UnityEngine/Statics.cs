@@ -106,9 +106,9 @@ namespace UnityEngine
 			if (file != null && (type == typeof(Object) || type == typeof(TextAsset)))
 				asset = new TextAsset(File.ReadAllText(file));
 			else if (type == typeof(Object) || type == typeof(GameObject))
-				asset = new GameObject(Path.GetFileName(path), false) { isPlaceholder = true };
+				asset = Engine.NewPlaceholder(Path.GetFileName(path), false, null);
 			else if (typeof(Component).IsAssignableFrom(type))
-				asset = new GameObject(Path.GetFileName(path), false) { isPlaceholder = true }.GetComponent(type);
+				asset = Engine.NewPlaceholder(Path.GetFileName(path), false, null).GetComponent(type);
 			else
 				asset = (Object)Activator.CreateInstance(type);
 			asset.name = Path.GetFileName(path);
