@@ -19,6 +19,7 @@ public static class SceneTable
 		Engine.PlaceholderNodes["ChasingCop"] = new[] { "SkidDust", "CarDustLeft", "CarDustRight" };
 		Engine.PlaceholderNodes["NormalFallingTrailler"] = Engine.PlaceholderNodes["BigFallingTrailler"] = new[] { "FrontSpark", "RearSpark" };
 		Engine.PlaceholderNodes["GhostFlameRing"] = Engine.PlaceholderNodes["GhostFlameRingSecond"] = new[] { "ItemNode" };
+		Prefabs();
 
 		// The splash scene: CISceneManager on the UI root, LocalizationManager beside it.
 		Engine.Scenes[FirstScene] = () =>
@@ -100,6 +101,63 @@ public static class SceneTable
 			Child(ui, "GadgetShopUI", typeof(GadgetShopUIController));
 			Child(ui, "SpecialBikeUnlockUI", typeof(SpecialBikeUnlockUIController));
 		};
+	}
+
+	// What the prefab files (not shipped) hold that the code relies on: the bikes' tag, the object type
+	// of the pickups and obstacles that the code places, the lava track's floor (its breaking pieces
+	// are gone before the rider reaches them, so only the whole track is floor) and the tutorial
+	// tile's course markers, jumping board, dodge zone and obstacle.
+	static void Prefabs()
+	{
+		for (int i = 0; i <= Constants._bikeCount; i++) Prefab("Prefab/Bike/Bike_" + i).tag = "PlayerBikeTag";
+		Typed("Prefab/Object/Common/BigCoin", ObjectManager.ObjectType.KingCoin, true);
+		Typed("Prefab/Object/Common/CoinSack", ObjectManager.ObjectType.CoinSack, true);
+		Typed("Prefab/Object/Common/BoostCharger", ObjectManager.ObjectType.BoostCharger, true);
+		Typed("Prefab/Object/Common/MysteryBox", ObjectManager.ObjectType.MysteryBox, true).AddComponent<ItemBubbleController>();
+		foreach (string board in new[] { "WheatFieldTheme/WheatField", "JungleTheme/Jungle", "RailroadTheme/Railroad", "LavaTrackTheme/LavaTheme", "SnowVilleTheme/SnowVille", "GraveyardTheme/Graveyard" })
+			Typed("Prefab/Object/" + board + "_JumpingBoard", ObjectManager.ObjectType.JumpingBoard, true);
+		Typed("Prefab/Object/WheatFieldTheme/Truck0", ObjectManager.ObjectType.WheatFieldTruck, false);
+		Typed("Prefab/Object/WheatFieldTheme/Truck1", ObjectManager.ObjectType.WheatFieldTruck, false);
+		Typed("Prefab/Object/JungleTheme/Bison", ObjectManager.ObjectType.Bison, false);
+		Typed("Prefab/Object/JungleTheme/RollingStone0", ObjectManager.ObjectType.JungleRollingStone, false);
+		Typed("Prefab/Object/JungleTheme/RollingStone1", ObjectManager.ObjectType.JungleRollingStone, false);
+		Typed("Prefab/Object/RailroadTheme/NormalTrainHead", ObjectManager.ObjectType.RailwayTrain, false);
+		Typed("Prefab/Object/RailroadTheme/TrainBody", ObjectManager.ObjectType.RailwayTrain, false);
+		Typed("Prefab/Object/RailroadTheme/ExpressTrainHead", ObjectManager.ObjectType.RailwayExpressTrain, false);
+		Typed("Prefab/Object/RailroadTheme/ExpressTrainBody", ObjectManager.ObjectType.RailwayExpressTrain, false);
+		Typed("Prefab/Object/SnowVilleTheme/SnowplowCar", ObjectManager.ObjectType.SnowplowCar, false);
+		BoxCollider floor = Prefab("Prefab/Background/Road/LavaTheme/StraightTrack").AddComponent<BoxCollider>();
+		floor.center = new Vector3(0, -0.5f, 10);
+		floor.size = new Vector3(3.2f, 1, 20);
+
+		GameObject tile = Prefab("Prefab/Background/ObjectTile/Tutorial/TutorialTile");
+		foreach (TutorialEventTriggerController.TutorialEventTriggerType type in Enum.GetValues(typeof(TutorialEventTriggerController.TutorialEventTriggerType)))
+			Node(tile, type.ToString(), true).AddComponent<TutorialEventTriggerController>()._triggerType = type;
+		Node(tile, "WheatFieldTruck", true).AddComponent<TrainCollisionController>();
+		Node(tile, "JumpingBoard", true).AddComponent<ObjectController>()._objectType = ObjectManager.ObjectType.JumpingBoard;
+		Node(tile, "Obstacle", false).AddComponent<ObjectController>()._objectType = ObjectManager.ObjectType.DamagedCar;
+	}
+
+	static GameObject Prefab(string path) { return (GameObject)Resources.Load(path); }
+
+	static GameObject Typed(string path, ObjectManager.ObjectType type, bool pickup)
+	{
+		GameObject go = Prefab(path);
+		go.AddComponent<ObjectController>()._objectType = type;
+		go.AddComponent<BoxCollider>().isTrigger = pickup;
+		go.AddComponent<Rigidbody>().isKinematic = true;
+		return go;
+	}
+
+	// A node of a prefab that holds only what it is given (no placeholder: the rider's touch finds no
+	// pickup on it).
+	static GameObject Node(GameObject prefab, string name, bool trigger)
+	{
+		GameObject go = prefab.transform.Find(name).gameObject;
+		go.isPlaceholder = false;
+		go.AddComponent<BoxCollider>().isTrigger = trigger;
+		if (!trigger) go.AddComponent<Rigidbody>().isKinematic = true;
+		return go;
 	}
 
 	// A child of a scene root (made by the placeholder rule) with these components.

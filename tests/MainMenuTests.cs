@@ -22,8 +22,10 @@ public class MainMenuTests
 		return Restart(file);
 	}
 
+	// The next start of the same player (what the game set is saved first, as on quitting).
 	static string Restart(string file)
 	{
+		PlayerPrefs.Save();
 		Play.Start(file);
 		Play.Until(() => Application.loadedLevelName == "MainMenuScene", 5);
 		Engine.Frame();
@@ -39,6 +41,16 @@ public class MainMenuTests
 		try { action(); }
 		finally { Console.SetOut(standard); }
 		return log.ToString();
+	}
+
+	// The object at the path if it is there and shown (GameObject.Find would make it on a placeholder).
+	static GameObject Shown(string path)
+	{
+		string[] names = path.Split('/');
+		Transform t = Engine.Roots().Where(r => r.name == names[0] && r.activeSelf).Select(r => r.transform).FirstOrDefault();
+		for (int i = 1; i < names.Length && t != null; i++)
+			t = t.Cast<Transform>().FirstOrDefault(c => c.name == names[i] && c.gameObject.activeSelf);
+		return t == null ? null : t.gameObject;
 	}
 
 	static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
@@ -68,7 +80,7 @@ public class MainMenuTests
 		Play.Run("click UI Root/BottomUIAnchor/SettingAnchor/DetailSettingButton");
 		Assert.Equal(Vector3.zero, SoundSettingUIController.GetSharedInstance().transform.localPosition);
 		Play.Run("click UI Root/SoundSettingUI/CloseButton");
-		Assert.Null(GameObject.Find("UI Root/SoundSettingUI"));
+		Assert.Null(Shown("UI Root/SoundSettingUI"));
 
 		string log = Log(() => Play.Run("click UI Root/BottomUIAnchor/SettingAnchor/FacebookButton"));
 		Assert.Contains("Android: OpenFacebookPage(fb://profile/", log);
@@ -94,7 +106,7 @@ public class MainMenuTests
 
 		Play.Run("click UI Root/CreditUI/CloseButtonPanel/Button_Close");
 		Play.Run("click UI Root/BottomUIAnchor/SettingAnchor/InfoButton");
-		Assert.Null(GameObject.Find("UI Root/CreditUI/Scroll View/BackgroundButton/Egg"));
+		Assert.Null(Shown("UI Root/CreditUI/Scroll View/BackgroundButton/Egg"));
 		Play.Run("wait 3");
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -121,8 +133,8 @@ public class MainMenuTests
 	{
 		// Before the lobby tutorial: no coupon button; no pack without its exposure flag.
 		MainMenu(Menu);
-		Assert.Null(GameObject.Find("UI Root/TopUIAnchor/Event_Facebook"));
-		Assert.Null(GameObject.Find("UI Root/TopUIAnchor/Event_Gold"));
+		Assert.Null(Shown("UI Root/TopUIAnchor/Event_Facebook"));
+		Assert.Null(Shown("UI Root/TopUIAnchor/Event_Gold"));
 
 		// A pack exposed for one more hour: its timer counts down and a click opens its tab.
 		double end = TimeSpan.FromTicks(DateTime.Now.Ticks).TotalSeconds + 3600;
@@ -136,7 +148,7 @@ public class MainMenuTests
 		// Once bike 3 is owned the pack is hidden and the coupon button takes its place.
 		GameDataManager.SetBikeUnlockState(3, ShopUIController.BikeUnlockState.Own);
 		Restart(PlayerPrefs.FilePath);
-		Assert.Null(GameObject.Find("UI Root/TopUIAnchor/Event_Gold"));
+		Assert.Null(Shown("UI Root/TopUIAnchor/Event_Gold"));
 		Assert.Equal(new Vector3(482, 251, 0), GameObject.Find("UI Root/TopUIAnchor/Event_Facebook").transform.localPosition);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -156,6 +168,21 @@ public class MainMenuTests
 		string log = Log(() => Play.Run("click UI Root/PopupWindow/UIAnchor/OKButton"));
 		Assert.Contains("https://play.google.com/store/apps/details", log);
 		Assert.False(GameDataManager.GetIsNewAvailablePopup());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void RateMePopupOfARunSavesTheRatedVersionAndOpensTheStore()
+	{
+		MainMenu(Menu);
+		Application.LoadLevel("PlayScene");
+		Play.Until(() => Application.loadedLevelName == "PlayScene", 2);
+		RateMeUIController.GetSharedInstance().SetOnOff(true);
+		Assert.NotNull(Shown("UI Root/Panel/RateMeWindowAnchor(Clone)"));
+		string log = Log(() => Play.Run("click UI Root/Panel/RateMeWindowAnchor(Clone)/Button_Rate"));
+		Assert.Contains("[OpenURL] https://play.google.com/store/apps/details", log);
+		Assert.Equal(PlugInManager.GetInstance().GetBundleVersion(), GameDataManager.GetRatingVersion());
+		Assert.Null(Shown("UI Root/Panel/RateMeWindowAnchor(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -226,11 +253,11 @@ public class MainMenuTests
 		Assert.Equal(2, GameDataManager.GetDailyBonusTime());
 		Assert.Equal("1,000", Label("UI Root/DailyRewardUIAnchor(Clone)/UIAnchor/COIN_CASH/CoinButton/Label"));
 		Play.Run("click UI Root/DailyRewardUIAnchor(Clone)/UIAnchor/Button_OK");
-		Assert.Null(GameObject.Find("UI Root/DailyRewardUIAnchor(Clone)"));
+		Assert.Null(Shown("UI Root/DailyRewardUIAnchor(Clone)"));
 
 		// Later the same day: no reward.
 		Restart(save);
-		Assert.Null(GameObject.Find("UI Root/DailyRewardUIAnchor(Clone)"));
+		Assert.Null(Shown("UI Root/DailyRewardUIAnchor(Clone)"));
 		Assert.Equal(1000, GameDataManager.GetGold());
 
 		// Day 5 gives 10 cash and the chain starts again at day 1.
@@ -279,7 +306,7 @@ public class MainMenuTests
 		// A tap outside the keyboard puts it away.
 		Play.Run("click UI Root/CouponUI/Button_Facebook");
 		Play.Run("wait 0.5");
-		Assert.Null(GameObject.Find("UI Root/CustomKeyboard(Clone)"));
+		Assert.Null(Shown("UI Root/CustomKeyboard(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -326,7 +353,7 @@ public class MainMenuTests
 			Transform first = GameObject.Find("UI Root/RankingUI/" + tab + "RankScrollView").transform.GetChild(0);
 			Assert.Equal("987654321m", first.Find("Label_Distance").GetComponent<UILabel>().text);
 			Assert.Equal("rank_line_type3", first.GetComponent<UIButton>().normalSprite);
-			Assert.Null(GameObject.Find("UI Root/RankingUI/" + tab + "RankIndicatorPanel"));
+			Assert.Null(Shown("UI Root/RankingUI/" + tab + "RankIndicatorPanel"));
 		}
 		Play.Run("click UI Root/RankingUI/TopUIAnchor/CloseButton");
 		Assert.Equal(5000f, RankingUIController.GetSharedInstance().transform.localPosition.x);
@@ -410,7 +437,7 @@ public class MainMenuTests
 		Assert.NotNull(GameObject.Find("UI Root/CouponUI"));
 
 		Play.Run("key escape");
-		Assert.Null(GameObject.Find("UI Root/CouponUI"));
+		Assert.Null(Shown("UI Root/CouponUI"));
 
 		Play.Run("key escape");
 		Assert.True(PopupOpen());

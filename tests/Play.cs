@@ -8,16 +8,13 @@ using Xunit;
 
 public static class Play
 {
-	// A new start on a new save file; returns that file's path.
-	public static string Start()
+	// A new start, on the given save file (a later start of the same player) or a new one, in a
+	// device language; returns the save file's path.
+	public static string Start(string prefsFile = null, string language = "en")
 	{
-		return Start(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json"));
-	}
-
-	// A new start on the given save file (a later start of the same player), in a device language.
-	public static string Start(string prefsFile, string language = "en")
-	{
+		prefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
 		Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
+		PlayerPrefs.Save();
 		PlayerPrefs.FilePath = prefsFile;
 		Engine.Reset();
 		SceneTable.Register();

@@ -31,7 +31,7 @@ public class StartTests
 	[Fact]
 	public void KoreanDeviceGetsKoreanTextsAndFont()
 	{
-		Play.Start(Play.Start(), "ko");
+		Play.Start(null, "ko");
 		Engine.Frame();
 		LocalizationManager texts = LocalizationManager.GetSharedInstance();
 		Assert.Equal(1, texts.GetLocalIndex());
@@ -44,7 +44,7 @@ public class StartTests
 	[Fact]
 	public void ArabicTextsAreShapedForALeftToRightLabel()
 	{
-		Play.Start(Play.Start(), "ar");
+		Play.Start(null, "ar");
 		Engine.Frame();
 		string title = LocalizationManager.GetSharedInstance().GetScript("TITLE", false);
 		// "راكب الدراجة" joined into presentation forms, last letter first.

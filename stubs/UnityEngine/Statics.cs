@@ -152,7 +152,7 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { _dirty |= Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); _dirty = true; }
-		public static void Save() { _dirty = true; Flush(); }
+		public static void Save() { _dirty |= _values != null; Flush(); }
 		internal static void Flush()
 		{
 			if (!_dirty) return;
