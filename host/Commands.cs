@@ -61,13 +61,17 @@ public static class Commands
 			case "contact":
 			{
 				string[] paths = arg.Split('|');
-				Engine.Contact(Find(paths[0].Trim()), Find(paths[1].Trim()));
+				// Either side may be prefab content that the code never touched (a tile's coin): the
+				// placeholder rule makes it, as GameObject.Find does.
+				GameObject a = GameObject.Find(paths[0].Trim()), b = GameObject.Find(paths[1].Trim());
+				if (a == null || b == null) throw new ArgumentException("no active object '" + (a == null ? paths[0] : paths[1]).Trim() + "'");
+				Engine.Contact(a, b);
 				Engine.Frame();
 				return "";
 			}
 			case "show":
 			{
-				GameObject go = GameObject.Find(arg);
+				GameObject go = Existing(arg);
 				if (go == null) throw new ArgumentException("no active object '" + arg + "'");
 				return Show(go, "");
 			}
@@ -82,10 +86,20 @@ public static class Commands
 	// The object the UI camera would hit: active, and with its collider (if it has one) enabled.
 	static GameObject Find(string path)
 	{
-		GameObject go = GameObject.Find(path);
+		GameObject go = Existing(path);
 		if (go == null) throw new ArgumentException("no active object '" + path + "'");
 		if (go.GetComponents<Collider>().Any(c => !c.enabled)) throw new ArgumentException("'" + path + "' is disabled");
 		return go;
+	}
+
+	// The active object at the path as it stands (GameObject.Find would make a placeholder's missing child).
+	static GameObject Existing(string path)
+	{
+		string[] names = path.Trim('/').Split('/');
+		if (names.Length == 1) return GameObject.Find(path);
+		Transform t = Engine.Roots().Where(r => r.activeInHierarchy && r.name == names[0]).Select(r => r.transform).FirstOrDefault();
+		for (int i = 1; i < names.Length && t != null; i++) t = t.Cast<Transform>().FirstOrDefault(c => c.name == names[i]);
+		return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
 	}
 
 	static void Press(GameObject go, bool pressed) { go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver); }

@@ -97,14 +97,15 @@ public static class SceneTable
 			Child(ui, "GoldAndCashUIPanel", typeof(GoldAndCashUIPanelController));
 			Child(ui, "PopupWindow", typeof(PopupWindowController));
 			Child(ui, "StageSelectUI", typeof(StageSelectUIController)).GetComponent<StageSelectUIController>()._stageShortCutTexture = Textures(3 * Constants._stageCount);
-			Child(ui, "StageCollectionUI", typeof(StageCollectionUIController));
+			// The collection and the special bike popup stay active, parked aside until opened.
+			Child(ui, "StageCollectionUI", typeof(StageCollectionUIController)).transform.localPosition = new Vector3(5000f, 0f, 0f);
 			Child(ui, "GadgetShopUI", typeof(GadgetShopUIController));
-			Child(ui, "SpecialBikeUnlockUI", typeof(SpecialBikeUnlockUIController));
+			Child(ui, "SpecialBikeUnlockUI", typeof(SpecialBikeUnlockUIController)).transform.localPosition = new Vector3(3000f, 0f, 0f);
 		};
 	}
 
 	// What the prefab files (not shipped) hold that the code relies on: the bikes' tag, the object type
-	// of the pickups and obstacles that the code places, the lava track's floor (its breaking pieces
+	// of the pickups and obstacles that the code places, the result screen's stage select previews, the lava track's floor (its breaking pieces
 	// are gone before the rider reaches them, so only the whole track is floor) and the tutorial
 	// tile's course markers, jumping board, dodge zone and obstacle.
 	static void Prefabs()
@@ -126,6 +127,7 @@ public static class SceneTable
 		Typed("Prefab/Object/RailroadTheme/ExpressTrainHead", ObjectManager.ObjectType.RailwayExpressTrain, false);
 		Typed("Prefab/Object/RailroadTheme/ExpressTrainBody", ObjectManager.ObjectType.RailwayExpressTrain, false);
 		Typed("Prefab/Object/SnowVilleTheme/SnowplowCar", ObjectManager.ObjectType.SnowplowCar, false);
+		Prefab("Prefab/UI/StageSelectUIAnchor").AddComponent<StageSelectUIController>()._stageShortCutTexture = Textures(3 * Constants._stageCount);
 		BoxCollider floor = Prefab("Prefab/Background/Road/LavaTheme/StraightTrack").AddComponent<BoxCollider>();
 		floor.center = new Vector3(0, -0.5f, 10);
 		floor.size = new Vector3(3.2f, 1, 20);

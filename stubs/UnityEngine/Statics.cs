@@ -98,7 +98,7 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type type)
 		{
-			string key = type.FullName + ":" + path;
+			string key = (type == typeof(Object) ? typeof(GameObject) : type).FullName + ":" + path;
 			Object asset;
 			if (_loaded.TryGetValue(key, out asset) && asset) return asset;
 			string dir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? "");
