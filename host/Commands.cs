@@ -93,7 +93,7 @@ public static class Commands
 	}
 
 	// The active object at the path as it stands (GameObject.Find would make a placeholder's missing child).
-	static GameObject Existing(string path)
+	public static GameObject Existing(string path)
 	{
 		string[] names = path.Trim('/').Split('/');
 		if (names.Length == 1) return GameObject.Find(path);

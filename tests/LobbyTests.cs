@@ -23,11 +23,7 @@ public class LobbyTests
 	// in the main menu, then the main menu's quick start into the lobby.
 	static void Lobby(string prefs, int gold = 0, int cash = 0, Action inMenu = null)
 	{
-		string file = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
-		File.WriteAllText(file, "{\"IsTutorialClear\":\"i:1\"," + prefs + "}");
-		Play.Start(file);
-		Play.Until(() => Application.loadedLevelName == "MainMenuScene", 5);
-		Engine.Frame();
+		Play.ToMainMenu(Play.SaveWith("\"IsTutorialClear\":\"i:1\"," + prefs));
 		GameDataManager.SetGold(gold);
 		GameDataManager.SetCash(cash);
 		if (inMenu != null) inMenu();
@@ -36,32 +32,9 @@ public class LobbyTests
 		Engine.Play(1f);
 	}
 
-	// The object at the path if it is there and shown (GameObject.Find would make it on a placeholder).
-	static GameObject Shown(string path)
-	{
-		string[] names = path.Split('/');
-		Transform t = Engine.Roots().Where(r => r.name == names[0] && r.activeSelf).Select(r => r.transform).FirstOrDefault();
-		for (int i = 1; i < names.Length && t != null; i++)
-			t = t.Cast<Transform>().FirstOrDefault(c => c.name == names[i] && c.gameObject.activeSelf);
-		return t == null ? null : t.gameObject;
-	}
-
-	static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 	// The purchases popup is shown (its panel on).
 	static bool IapOpen() { return GameObject.Find("UI Root/IAP_SHOP(Clone)").GetComponent<UIPanel>().enabled; }
-	static bool PopupOpen() { return GameObject.Find("UI Root/PopupWindow").GetComponent<UIPanel>().enabled; }
 	static ShopUIController.BikeUnlockState State(int bike) { return GameDataManager.GetBikeUnlockState(bike); }
-
-	// What the game prints while the action runs.
-	static string Log(Action action)
-	{
-		TextWriter standard = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { action(); }
-		finally { Console.SetOut(standard); }
-		return log.ToString();
-	}
 
 	static void ToStageSelect()
 	{
@@ -74,25 +47,25 @@ public class LobbyTests
 	{
 		Lobby(Cleared, 2000, 10);
 		Play.Run("click " + Center + "RightBikeButton");
-		Assert.Equal("Green Monster", Label(BikeName));
+		Assert.Equal("Green Monster", Play.Label(BikeName));
 
 		Play.Run("click " + Buy);
 		Assert.Equal(ShopUIController.BikeUnlockState.Unlock, State(1));
 		Assert.Equal(ShopUIController.BikeUnlockState.Master, State(0));
 		Assert.Equal(4, GameDataManager.GetCash());
-		Assert.Equal("Green Monster", Label(Center + "UnlockUI(Clone)/UIAnchor/NameLabel"));
-		Assert.True(Shown(Center + "UnlockUI(Clone)/UIAnchor/TitleUnlock") != null);
+		Assert.Equal("Green Monster", Play.Label(Center + "UnlockUI(Clone)/UIAnchor/NameLabel"));
+		Assert.True(Play.Shown(Center + "UnlockUI(Clone)/UIAnchor/TitleUnlock") != null);
 		// Its OK closes it and brings the gold and cash panel back down.
 		Transform money = GameObject.Find("UI Root/GoldAndCashUIPanel").transform;
 		float hidden = money.localPosition.y;
 		Play.Run("click " + Center + "UnlockUI(Clone)/UIAnchor/OKButton");
-		Assert.Null(Shown(Center + "UnlockUI(Clone)"));
+		Assert.Null(Play.Shown(Center + "UnlockUI(Clone)"));
 		Assert.True(money.localPosition.y < hidden);
 
 		Play.Run("click " + Buy);
 		Assert.Equal(ShopUIController.BikeUnlockState.Own, State(1));
 		Assert.Equal(500, GameDataManager.GetGold());
-		Assert.NotNull(Shown(Center + "NextButton"));
+		Assert.NotNull(Play.Shown(Center + "NextButton"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -102,18 +75,18 @@ public class LobbyTests
 		Lobby(Cleared + ",\"BikeUnlockState1\":\"i:1\"", 1000, 5);
 		Play.Run("click " + Center + "RightBikeButton");
 		Play.Run("click " + Buy);
-		Assert.Equal("Not Enough Gold", Label(Popup + "TitleLabel"));
+		Assert.Equal("Not Enough Gold", Play.Label(Popup + "TitleLabel"));
 		Assert.Equal(ShopUIController.BikeUnlockState.Unlock, State(1));
 		Assert.Equal(1000, GameDataManager.GetGold());
 		Play.Run("click " + Popup + "OKButton");
 		Assert.True(IapOpen());
-		Assert.NotNull(Shown(Iap + "Tab_Contents/Coin"));
+		Assert.NotNull(Play.Shown(Iap + "Tab_Contents/Coin"));
 		Play.Run("click " + Iap + "Button_Close");
 		Assert.False(IapOpen());
 
 		Play.Run("click " + Center + "RightBikeButton");
 		Play.Run("click " + Buy);
-		Assert.Equal("Not Enough Cash", Label(Popup + "TitleLabel"));
+		Assert.Equal("Not Enough Cash", Play.Label(Popup + "TitleLabel"));
 		Assert.Equal(ShopUIController.BikeUnlockState.Locked, State(2));
 		Assert.Equal(5, GameDataManager.GetCash());
 		Assert.Empty(Engine.Exceptions);
@@ -128,11 +101,11 @@ public class LobbyTests
 		Assert.Equal("img_paint_icon_blue", GameObject.Find(Center + "ChangeColorUI/PaintButton").GetComponent<UIButton>().normalSprite);
 		Assert.Equal("img_paint_on", GameObject.Find(Center + "ChangeColorUI/ColorButton_1/Sprite_Check").GetComponent<UISprite>().spriteName);
 		Assert.Equal("bt_yellow_go", GameObject.Find(Buy).GetComponent<UIButton>().normalSprite);
-		Assert.Null(Shown(Center + "NextButton"));
+		Assert.Null(Play.Shown(Center + "NextButton"));
 
 		GameDataManager.SetBikeColorUnlockState(4, 1, true);
 		Play.Run("click " + Center + "ChangeColorUI/ColorButton_1");
-		Assert.NotNull(Shown(Center + "NextButton"));
+		Assert.NotNull(Play.Shown(Center + "NextButton"));
 		ToStageSelect();
 		Assert.Equal(1, GameDataManager.GetBikeColorSelectedIndex(4));
 		Assert.Empty(Engine.Exceptions);
@@ -146,16 +119,16 @@ public class LobbyTests
 			CharacterInfoManager.GetSharedInstance()._isGadgetRunOut[0] = true;
 			CharacterInfoManager.GetSharedInstance()._isGadgetRunOut[3] = true;
 		});
-		Assert.Equal("Small Potion, Gold Boost ran out.", Label(Popup + "TextLabel"));
-		Assert.Null(Shown("UI Root/LobbyUIPanel/UnlockedBikeUI(Clone)"));
+		Assert.Equal("Small Potion, Gold Boost ran out.", Play.Label(Popup + "TextLabel"));
+		Assert.Null(Play.Shown("UI Root/LobbyUIPanel/UnlockedBikeUI(Clone)"));
 		Play.Run("click " + Popup + "OKButton");
 		Engine.Play(0.5f);
 		const string Unlocked = "UI Root/LobbyUIPanel/UnlockedBikeUI(Clone)/UIAnchor/";
 		Assert.Equal(Vector3.zero, GameObject.Find("UI Root/LobbyUIPanel/UnlockedBikeUI(Clone)").transform.localPosition);
-		Assert.Equal("Red Spirit", Label(Unlocked + "BikeNameLabel"));
+		Assert.Equal("Red Spirit", Play.Label(Unlocked + "BikeNameLabel"));
 		Play.Run("click " + Unlocked + "OKButton");
 		Assert.Equal(2, ShopUIController.GetSharedInstance().GetSelectedBikeIndex());
-		Assert.Equal("Red Spirit", Label(BikeName));
+		Assert.Equal("Red Spirit", Play.Label(BikeName));
 		Assert.Equal(0, GameDataManager.GetNewUnlockedBikeIndex());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -165,19 +138,19 @@ public class LobbyTests
 	{
 		Lobby(Cleared, 0, 20);
 		Play.Run("click " + Own + "InstantItemButton1");
-		Assert.NotNull(Shown("UI Root/GadgetShopUI"));
+		Assert.NotNull(Play.Shown("UI Root/GadgetShopUI"));
 		Play.Run("click UI Root/GadgetShopUI/ITEM/Item1/BuyButton1");
 		Assert.Equal(3, GameDataManager.GetGadgetCount(1));
 		Assert.Equal(5, GameDataManager.GetCash());
-		Assert.Equal("3", Label(Own + "InstantItemButton1/QuantityLabel"));
+		Assert.Equal("3", Play.Label(Own + "InstantItemButton1/QuantityLabel"));
 
 		Engine.Play(3f);
 		Play.Run("click UI Root/GadgetShopUI/ITEM/Item1/BuyButton1");
-		Assert.Equal("Not Enough Cash", Label(Popup + "TitleLabel"));
+		Assert.Equal("Not Enough Cash", Play.Label(Popup + "TitleLabel"));
 		Assert.Equal(3, GameDataManager.GetGadgetCount(1));
 		Assert.Equal(5, GameDataManager.GetCash());
 		Play.Run("click UI Root/GadgetShopUI/Button_Close");
-		Assert.Null(Shown("UI Root/GadgetShopUI"));
+		Assert.Null(Play.Shown("UI Root/GadgetShopUI"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -189,10 +162,10 @@ public class LobbyTests
 		Play.Run("click UI Root/VungleViewReward_x(Clone)/VungleReward/Vunglebox_0_1");
 		Assert.Equal(2, GameDataManager.GetCash());
 		Engine.Play(2f);
-		Assert.Equal("2 Cash", Label("UI Root/VungleViewReward_x(Clone)/VungleReward/Vunglebox_2_Cash/Label_Quantity"));
+		Assert.Equal("2 Cash", Play.Label("UI Root/VungleViewReward_x(Clone)/VungleReward/Vunglebox_2_Cash/Label_Quantity"));
 		Play.Run("click UI Root/VungleViewReward_x(Clone)/UIAnchor/OKButton");
-		Assert.Null(Shown("UI Root/VungleViewReward_x(Clone)"));
-		Assert.Equal("2", Label("UI Root/GoldAndCashUIPanel/CashButton/Label"));
+		Assert.Null(Play.Shown("UI Root/VungleViewReward_x(Clone)"));
+		Assert.Equal("2", Play.Label("UI Root/GoldAndCashUIPanel/CashButton/Label"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -206,8 +179,8 @@ public class LobbyTests
 		Assert.Equal(ShopUIController.BikeUnlockState.Unlock, State(5));
 		Assert.Equal(ShopUIController.BikeUnlockState.Master, State(4));
 		Assert.Equal(0, GameDataManager.GetCash());
-		Assert.Null(Shown("UI Root/SpecialBikeUnlockUI"));
-		Assert.Equal("Hover Star", Label("UI Root/LobbyUIPanel/UnlockUI(Clone)/UIAnchor/NameLabel"));
+		Assert.Null(Play.Shown("UI Root/SpecialBikeUnlockUI"));
+		Assert.Equal("Hover Star", Play.Label("UI Root/LobbyUIPanel/UnlockUI(Clone)/UIAnchor/NameLabel"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -217,18 +190,18 @@ public class LobbyTests
 		Lobby(Cleared + ",\"SelectedBike\":\"i:5\"", 0, 10);
 		Play.Run("click " + Buy);
 		Play.Run("click UI Root/SpecialBikeUnlockUI/BuyButton");
-		Assert.Equal("Not Enough Cash", Label(Popup + "TitleLabel"));
+		Assert.Equal("Not Enough Cash", Play.Label(Popup + "TitleLabel"));
 		Play.Run("click " + Popup + "CancelButton");
 
 		Play.Run("click UI Root/SpecialBikeUnlockUI/PresentButton");
 		Assert.True(GameDataManager.GetIsMasterPackExpose());
-		Assert.NotNull(Shown(Iap + "Tab_Contents/Master"));
+		Assert.NotNull(Play.Shown(Iap + "Tab_Contents/Master"));
 		Play.Run("click " + Iap + "Tab_Contents/Master/Button_Buy");
 		Engine.Frame();
-		Assert.Equal("Error", Label(Popup + "TitleLabel"));
+		Assert.Equal("Error", Play.Label(Popup + "TitleLabel"));
 		Play.Run("click " + Popup + "OKButton");
 		Play.Run("click " + Iap + "Button_Close");
-		Assert.NotNull(Shown("UI Root/SpecialBikeUnlockUI"));
+		Assert.NotNull(Play.Shown("UI Root/SpecialBikeUnlockUI"));
 		Assert.Equal(ShopUIController.BikeUnlockState.Locked, State(5));
 		Assert.Equal(10, GameDataManager.GetCash());
 		Assert.Empty(Engine.Exceptions);
@@ -239,7 +212,7 @@ public class LobbyTests
 	{
 		Lobby(Rewarded, 3000, 0);
 		const string Tutorial = "UI Root/LobbyTutorialUI(Clone)/";
-		Assert.Null(Shown(Center + "NextButton"));
+		Assert.Null(Play.Shown(Center + "NextButton"));
 		Play.Run("click " + Tutorial + "LobbyTutorialGadgetButton");
 		Assert.False(GameObject.Find("UI Root/GadgetShopUI/ITEM/Item1/BuyButton1").GetComponent<UIButton>().isEnabled);
 		Play.Run("click UI Root/GadgetShopUI/ITEM/Item0/BuyButton0");
@@ -249,10 +222,10 @@ public class LobbyTests
 		Play.Run("click UI Root/GadgetShopUI/Button_Close");
 		Play.Run("click " + Tutorial + "LobbyTutorialNextButton");
 		Engine.Play(1f);
-		Assert.NotNull(Shown(Stages));
+		Assert.NotNull(Play.Shown(Stages));
 		Assert.False(GameObject.Find(Stages + "/Button_Collection").GetComponent<UIButton>().isEnabled);
 		Assert.False(GameObject.Find(Stages + "/BackButton").GetComponent<UIButton>().isEnabled);
-		Assert.Null(Shown("UI Root/LobbyTutorialUI(Clone)"));
+		Assert.Null(Play.Shown("UI Root/LobbyTutorialUI(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -262,10 +235,10 @@ public class LobbyTests
 		Lobby(Rewarded);
 		Play.Run("click UI Root/LobbyTutorialUI(Clone)/Button_Skip");
 		Assert.True(GameDataManager.GetIsLobbyTutorialClear());
-		Assert.NotNull(Shown(Center + "NextButton"));
+		Assert.NotNull(Play.Shown(Center + "NextButton"));
 
 		Lobby(Rewarded + ",\"IsPurchaseStarterPack\":\"i:1\"");
-		Assert.Null(Shown("UI Root/LobbyTutorialUI(Clone)"));
+		Assert.Null(Play.Shown("UI Root/LobbyTutorialUI(Clone)"));
 		Assert.True(GameDataManager.GetIsLobbyTutorialClear());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -275,9 +248,9 @@ public class LobbyTests
 	{
 		Lobby(Cleared + ",\"StageUnlockIndex\":\"i:1\",\"Collection0_Cow\":\"i:1\"");
 		ToStageSelect();
-		Assert.NotNull(Shown(Grid + "1/Unlocked"));
-		Assert.NotNull(Shown(Grid + "2/Locked"));
-		Assert.Equal("Jungle Forest", Label(Grid + "1/StageNameLabel"));
+		Assert.NotNull(Play.Shown(Grid + "1/Unlocked"));
+		Assert.NotNull(Play.Shown(Grid + "2/Locked"));
+		Assert.Equal("Jungle Forest", Play.Label(Grid + "1/StageNameLabel"));
 
 		Play.Run("click " + Stages + "/Button_Collection");
 		const string Row = "UI Root/StageCollectionUI/Scroll View/StageCollectionItem0";
@@ -288,9 +261,9 @@ public class LobbyTests
 		Play.Run("click UI Root/StageCollectionUI/TopUIAnchor/CloseButton");
 		Assert.Equal(5000f, GameObject.Find("UI Root/StageCollectionUI").transform.localPosition.x);
 
-		Assert.Contains("[OpenURL] http://youtu.be/d9jGMRNttMU", Log(() => Play.Run("click " + Stages + "/Button_Youtube")));
+		Assert.Contains("[OpenURL] http://youtu.be/d9jGMRNttMU", Play.Log(() => Play.Run("click " + Stages + "/Button_Youtube")));
 		Play.Run("click " + Stages + "/BackButton");
-		Assert.Null(Shown(Stages));
+		Assert.Null(Play.Shown(Stages));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -328,14 +301,14 @@ public class LobbyTests
 		const string Plow = "SnowplowCarController/LeftTruck/SnowplowCar(Clone)";
 		while (PlayerController.GetSharedInstance().GetPlayerHp() > 0)
 		{
-			Play.Until(() => Shown(Plow) != null, 30);
+			Play.Until(() => Play.Shown(Plow) != null, 30);
 			Play.Run("contact Player/Bike | " + Plow);
 			Play.Run("wait 1.6");
 		}
-		Play.Until(() => Shown("UI Root/Panel/HoverStarTrialUI(Clone)") != null, 7);
+		Play.Until(() => Play.Shown("UI Root/Panel/HoverStarTrialUI(Clone)") != null, 7);
 		Assert.True(GameDataManager.GetIsHoverStarTrial());
 		Play.Run("click UI Root/Panel/HoverStarTrialUI(Clone)/FreeTrialButton");
-		Assert.Null(Shown("UI Root/Panel/HoverStarTrialUI(Clone)"));
+		Assert.Null(Play.Shown("UI Root/Panel/HoverStarTrialUI(Clone)"));
 		Assert.Equal(5, PlayerController.GetSharedInstance().GetBikeIndex());
 		Assert.True(PlayerController.GetSharedInstance().GetPlayerHp() > 0);
 		Assert.Equal(GameManager.GameState.Playing, GameManager.GetSharedInstance().GetGameState());
@@ -354,7 +327,7 @@ public class LobbyTests
 
 		Lobby(Cleared + ",\"StageUnlockIndex\":\"i:6\",\"LastPlayingStage\":\"i:6\",\"BikeUnlockState5\":\"i:2\"");
 		ToStageSelect();
-		Assert.NotNull(Shown(Grid + "6/Hover_Locked"));
+		Assert.NotNull(Play.Shown(Grid + "6/Hover_Locked"));
 		Play.Run("click " + Grid + "6");
 		Engine.Play(0.5f);
 		Assert.Equal("ShopScene", Application.loadedLevelName);
@@ -372,10 +345,10 @@ public class LobbyTests
 		Assert.Equal(5, GameDataManager.GetCash());
 
 		Play.Run("click " + Iap + "Tab/Cash");
-		Assert.NotNull(Shown(Iap + "Tab_Contents/Cash"));
-		Assert.Contains("RequestProduct", Log(() => Play.Run("click " + Iap + "Tab_Contents/Cash/Cash_Item_2/Button_Buy")));
+		Assert.NotNull(Play.Shown(Iap + "Tab_Contents/Cash"));
+		Assert.Contains("RequestProduct", Play.Log(() => Play.Run("click " + Iap + "Tab_Contents/Cash/Cash_Item_2/Button_Buy")));
 		Engine.Frame();
-		Assert.Equal("Error", Label(Popup + "TitleLabel"));
+		Assert.Equal("Error", Play.Label(Popup + "TitleLabel"));
 		Assert.Equal(5, GameDataManager.GetCash());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -386,9 +359,9 @@ public class LobbyTests
 		Lobby(Cleared + ",\"IsStarterPackExpose\":\"i:1\",\"IsMasterPackExpose\":\"i:1\"", 0, 5);
 		Play.Run("click UI Root/GoldAndCashUIPanel/GoldButton");
 		Play.Run("click " + Iap + "Tab_Contents/Coin/Coin_Item_1/Button_Buy");
-		Assert.Equal("Not Enough Cash", Label(Popup + "TitleLabel"));
+		Assert.Equal("Not Enough Cash", Play.Label(Popup + "TitleLabel"));
 		Play.Run("click " + Popup + "OKButton");
-		Assert.NotNull(Shown(Iap + "Tab_Contents/Cash"));
+		Assert.NotNull(Play.Shown(Iap + "Tab_Contents/Cash"));
 		Assert.Equal(0, GameDataManager.GetGold());
 
 		foreach (string pack in new[] { "Starter", "Master" })
@@ -396,11 +369,11 @@ public class LobbyTests
 			Play.Run("click " + Iap + "Tab/" + pack);
 			Play.Run("click " + Iap + "Tab_Contents/" + pack + "/Button_Buy");
 			Engine.Frame();
-			Assert.True(PopupOpen());
-			Assert.Equal("Error", Label(Popup + "TitleLabel"));
+			Assert.True(Play.PopupOpen());
+			Assert.Equal("Error", Play.Label(Popup + "TitleLabel"));
 			Play.Run("click " + Popup + "OKButton");
 			Engine.Play(0.5f);
-			Assert.False(PopupOpen());
+			Assert.False(Play.PopupOpen());
 		}
 		Assert.Equal(ShopUIController.BikeUnlockState.Locked, State(3));
 		Assert.Equal(ShopUIController.BikeUnlockState.Locked, State(5));
@@ -415,11 +388,11 @@ public class LobbyTests
 		Lobby(Cleared + ",\"IsStarterPackExpose\":\"i:1\"");
 		Play.Run("click UI Root/GoldAndCashUIPanel/GoldButton");
 		Play.Run("click " + Iap + "Tab/Starter");
-		Assert.Null(Shown(Iap + "Tab_Contents/Starter/Restore/Button"));
+		Assert.Null(Play.Shown(Iap + "Tab_Contents/Starter/Restore/Button"));
 
 		string[] restored = { "com.briverio.RushStar.IAP.STARTER" };
 		InAppPopupUIController.ProcessRestore(restored, null);
-		Assert.Equal("Restore", Label(Popup + "TitleLabel"));
+		Assert.Equal("Restore", Play.Label(Popup + "TitleLabel"));
 		Assert.Equal(ShopUIController.BikeUnlockState.Own, State(3));
 		Assert.Equal(5000, GameDataManager.GetGold());
 		Assert.Equal(20, GameDataManager.GetCash());

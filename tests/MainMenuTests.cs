@@ -14,48 +14,7 @@ public class MainMenuTests
 	const string Rewarded = Lobby + ",\"DailyRewardRefreshTime\":\"s:99999999999\"";
 	const string Keys = "UI Root/CustomKeyboard(Clone)/KeyboardUIAnchor/KeyboardButtonAnchor/";
 
-	// A start on a save holding these prefs, played until the main menu is up; returns the save.
-	static string MainMenu(string prefs)
-	{
-		string file = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
-		File.WriteAllText(file, "{" + prefs + "}");
-		return Restart(file);
-	}
-
-	// The next start of the same player (what the game set is saved first, as on quitting).
-	static string Restart(string file)
-	{
-		PlayerPrefs.Save();
-		Play.Start(file);
-		Play.Until(() => Application.loadedLevelName == "MainMenuScene", 5);
-		Engine.Frame();
-		return file;
-	}
-
-	// What the game prints (Debug.Log, the Android stand-in) while the action runs.
-	static string Log(Action action)
-	{
-		TextWriter standard = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { action(); }
-		finally { Console.SetOut(standard); }
-		return log.ToString();
-	}
-
-	// The object at the path if it is there and shown (GameObject.Find would make it on a placeholder).
-	static GameObject Shown(string path)
-	{
-		string[] names = path.Split('/');
-		Transform t = Engine.Roots().Where(r => r.name == names[0] && r.activeSelf).Select(r => r.transform).FirstOrDefault();
-		for (int i = 1; i < names.Length && t != null; i++)
-			t = t.Cast<Transform>().FirstOrDefault(c => c.name == names[i] && c.gameObject.activeSelf);
-		return t == null ? null : t.gameObject;
-	}
-
-	static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
-
-	static bool PopupOpen() { return GameObject.Find("UI Root/PopupWindow").GetComponent<UIPanel>().enabled; }
+	static string MainMenu(string prefs) { return Play.ToMainMenu(Play.SaveWith(prefs)); }
 
 	static void Type(string code) { foreach (char c in code) Play.Run("click " + Keys + c + "_B"); }
 
@@ -80,9 +39,9 @@ public class MainMenuTests
 		Play.Run("click UI Root/BottomUIAnchor/SettingAnchor/DetailSettingButton");
 		Assert.Equal(Vector3.zero, SoundSettingUIController.GetSharedInstance().transform.localPosition);
 		Play.Run("click UI Root/SoundSettingUI/CloseButton");
-		Assert.Null(Shown("UI Root/SoundSettingUI"));
+		Assert.Null(Play.Shown("UI Root/SoundSettingUI"));
 
-		string log = Log(() => Play.Run("click UI Root/BottomUIAnchor/SettingAnchor/FacebookButton"));
+		string log = Play.Log(() => Play.Run("click UI Root/BottomUIAnchor/SettingAnchor/FacebookButton"));
 		Assert.Contains("Android: OpenFacebookPage(fb://profile/", log);
 
 		// Restore: the spinner shows until the store answers; an empty answer restores nothing.
@@ -106,7 +65,7 @@ public class MainMenuTests
 
 		Play.Run("click UI Root/CreditUI/CloseButtonPanel/Button_Close");
 		Play.Run("click UI Root/BottomUIAnchor/SettingAnchor/InfoButton");
-		Assert.Null(Shown("UI Root/CreditUI/Scroll View/BackgroundButton/Egg"));
+		Assert.Null(Play.Shown("UI Root/CreditUI/Scroll View/BackgroundButton/Egg"));
 		Play.Run("wait 3");
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -133,22 +92,22 @@ public class MainMenuTests
 	{
 		// Before the lobby tutorial: no coupon button; no pack without its exposure flag.
 		MainMenu(Menu);
-		Assert.Null(Shown("UI Root/TopUIAnchor/Event_Facebook"));
-		Assert.Null(Shown("UI Root/TopUIAnchor/Event_Gold"));
+		Assert.Null(Play.Shown("UI Root/TopUIAnchor/Event_Facebook"));
+		Assert.Null(Play.Shown("UI Root/TopUIAnchor/Event_Gold"));
 
 		// A pack exposed for one more hour: its timer counts down and a click opens its tab.
 		double end = TimeSpan.FromTicks(DateTime.Now.Ticks).TotalSeconds + 3600;
 		MainMenu(Rewarded + ",\"IsStarterPackExpose\":\"i:1\",\"StarterPackExposeTime\":\"s:" + end + "\"");
 		Play.Run("wait 0.2");
 		Assert.NotNull(GameObject.Find("UI Root/TopUIAnchor/Event_Facebook"));
-		Assert.StartsWith("00:59:", Label("UI Root/TopUIAnchor/Event_Gold/Timer/ExposeTimeLabel"));
+		Assert.StartsWith("00:59:", Play.Label("UI Root/TopUIAnchor/Event_Gold/Timer/ExposeTimeLabel"));
 		Play.Run("click UI Root/TopUIAnchor/Event_Gold");
 		Assert.Equal(Vector3.zero, InAppPopupUIController.GetSharedInstance().transform.localPosition);
 
 		// Once bike 3 is owned the pack is hidden and the coupon button takes its place.
 		GameDataManager.SetBikeUnlockState(3, ShopUIController.BikeUnlockState.Own);
-		Restart(PlayerPrefs.FilePath);
-		Assert.Null(Shown("UI Root/TopUIAnchor/Event_Gold"));
+		Play.ToMainMenu(PlayerPrefs.FilePath);
+		Assert.Null(Play.Shown("UI Root/TopUIAnchor/Event_Gold"));
 		Assert.Equal(new Vector3(482, 251, 0), GameObject.Find("UI Root/TopUIAnchor/Event_Facebook").transform.localPosition);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -160,12 +119,12 @@ public class MainMenuTests
 		try { MainMenu(Lobby); }
 		finally { Environment.SetEnvironmentVariable("GAME_NEWEST_VERSION", null); }
 		Play.Run("wait 1");
-		Assert.False(PopupOpen());
+		Assert.False(Play.PopupOpen());
 		Play.Run("click UI Root/DailyRewardUIAnchor(Clone)/UIAnchor/Button_OK");
 		Play.Run("wait 0.6");
-		Assert.True(PopupOpen());
-		Assert.Equal("Update", Label("UI Root/PopupWindow/UIAnchor/TitleLabel"));
-		string log = Log(() => Play.Run("click UI Root/PopupWindow/UIAnchor/OKButton"));
+		Assert.True(Play.PopupOpen());
+		Assert.Equal("Update", Play.Label("UI Root/PopupWindow/UIAnchor/TitleLabel"));
+		string log = Play.Log(() => Play.Run("click UI Root/PopupWindow/UIAnchor/OKButton"));
 		Assert.Contains("https://play.google.com/store/apps/details", log);
 		Assert.False(GameDataManager.GetIsNewAvailablePopup());
 		Assert.Empty(Engine.Exceptions);
@@ -178,11 +137,11 @@ public class MainMenuTests
 		Application.LoadLevel("PlayScene");
 		Play.Until(() => Application.loadedLevelName == "PlayScene", 2);
 		RateMeUIController.GetSharedInstance().SetOnOff(true);
-		Assert.NotNull(Shown("UI Root/Panel/RateMeWindowAnchor(Clone)"));
-		string log = Log(() => Play.Run("click UI Root/Panel/RateMeWindowAnchor(Clone)/Button_Rate"));
+		Assert.NotNull(Play.Shown("UI Root/Panel/RateMeWindowAnchor(Clone)"));
+		string log = Play.Log(() => Play.Run("click UI Root/Panel/RateMeWindowAnchor(Clone)/Button_Rate"));
 		Assert.Contains("[OpenURL] https://play.google.com/store/apps/details", log);
 		Assert.Equal(PlugInManager.GetInstance().GetBundleVersion(), GameDataManager.GetRatingVersion());
-		Assert.Null(Shown("UI Root/Panel/RateMeWindowAnchor(Clone)"));
+		Assert.Null(Play.Shown("UI Root/Panel/RateMeWindowAnchor(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -193,7 +152,7 @@ public class MainMenuTests
 	{
 		MainMenu(Menu);
 		Play.Run("wait 2.5");
-		Assert.Equal("Ride in Wheat Field", Label("UI Root/BottomUIAnchor/DailyQuestButton/Label_Script"));
+		Assert.Equal("Ride in Wheat Field", Play.Label("UI Root/BottomUIAnchor/DailyQuestButton/Label_Script"));
 		Play.Run("click UI Root/BottomUIAnchor/DailyQuestButton/Button");
 		Play.Run("wait 6");
 		const string Card = "UI Root/DailyQuestUIPanel(Clone)/Scroll View/Grid/DailyQuestCard_";
@@ -226,14 +185,14 @@ public class MainMenuTests
 		Assert.Equal(TimeSpan.FromTicks(DateTime.Today.AddDays(1).Ticks).TotalSeconds.ToString(), GameDataManager.GetDailyQuestActiveTime());
 
 		// The same day: the next quest waits, with a countdown to midnight.
-		Restart(save);
+		Play.ToMainMenu(save);
 		Play.Run("wait 3");
 		Assert.False(DailyQuestManager.GetSharedInstance().GetIsDailyQuestActive());
-		Assert.Matches(@"^\d\d:\d\d:\d\d$", Label("UI Root/BottomUIAnchor/DailyQuestButton/Time/Label_NextTime"));
+		Assert.Matches(@"^\d\d:\d\d:\d\d$", Play.Label("UI Root/BottomUIAnchor/DailyQuestButton/Time/Label_NextTime"));
 
 		// The day changes (the opening time has passed): quest 2 (collect 100 gold) is today's.
 		GameDataManager.SetDailyQuestActiveTime(TimeSpan.FromTicks(DateTime.Today.Ticks).TotalSeconds.ToString());
-		Restart(save);
+		Play.ToMainMenu(save);
 		quests = DailyQuestManager.GetSharedInstance();
 		Assert.True(quests.GetIsDailyQuestActive());
 		quests.ClearQuestInResult(0, 3000f, 100);
@@ -251,13 +210,13 @@ public class MainMenuTests
 		Play.Run("wait 5");
 		Assert.Equal(1000, GameDataManager.GetGold());
 		Assert.Equal(2, GameDataManager.GetDailyBonusTime());
-		Assert.Equal("1,000", Label("UI Root/DailyRewardUIAnchor(Clone)/UIAnchor/COIN_CASH/CoinButton/Label"));
+		Assert.Equal("1,000", Play.Label("UI Root/DailyRewardUIAnchor(Clone)/UIAnchor/COIN_CASH/CoinButton/Label"));
 		Play.Run("click UI Root/DailyRewardUIAnchor(Clone)/UIAnchor/Button_OK");
-		Assert.Null(Shown("UI Root/DailyRewardUIAnchor(Clone)"));
+		Assert.Null(Play.Shown("UI Root/DailyRewardUIAnchor(Clone)"));
 
 		// Later the same day: no reward.
-		Restart(save);
-		Assert.Null(Shown("UI Root/DailyRewardUIAnchor(Clone)"));
+		Play.ToMainMenu(save);
+		Assert.Null(Play.Shown("UI Root/DailyRewardUIAnchor(Clone)"));
 		Assert.Equal(1000, GameDataManager.GetGold());
 
 		// Day 5 gives 10 cash and the chain starts again at day 1.
@@ -276,12 +235,12 @@ public class MainMenuTests
 		Play.Run("click UI Root/TopUIAnchor/Event_Facebook");
 		Play.Run("click UI Root/CouponUI/EnterCode/Input/InputField");
 		Type("ABCD1234QWERTYUI");
-		Assert.Equal("QWER", Label("UI Root/CouponUI/EnterCode/Input/CodeLabel2"));
-		string log = Log(() => Play.Run("click UI Root/CouponUI/Button_Confirm"));
+		Assert.Equal("QWER", Play.Label("UI Root/CouponUI/EnterCode/Input/CodeLabel2"));
+		string log = Play.Log(() => Play.Run("click UI Root/CouponUI/Button_Confirm"));
 		Assert.Contains("code Invalid", log);
-		Assert.True(PopupOpen());
-		Assert.Equal("This code is not valid.", Label("UI Root/PopupWindow/UIAnchor/TextLabel"));
-		Assert.Equal("", Label("UI Root/CouponUI/EnterCode/Input/InputField/Label"));
+		Assert.True(Play.PopupOpen());
+		Assert.Equal("This code is not valid.", Play.Label("UI Root/PopupWindow/UIAnchor/TextLabel"));
+		Assert.Equal("", Play.Label("UI Root/CouponUI/EnterCode/Input/InputField/Label"));
 		Assert.Equal(0, GameDataManager.GetCash());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -293,20 +252,20 @@ public class MainMenuTests
 		Play.Run("click UI Root/TopUIAnchor/Event_Facebook");
 		Play.Run("click UI Root/CouponUI/EnterCode/Input/InputField");
 		Type("ABCD1234QWERTYUIO");
-		Assert.Equal("ABCD1234QWERTYUI", Label("UI Root/CouponUI/EnterCode/Input/InputField/Label"));
+		Assert.Equal("ABCD1234QWERTYUI", Play.Label("UI Root/CouponUI/EnterCode/Input/InputField/Label"));
 		Assert.True(GameObject.Find("UI Root/CouponUI/Button_Confirm").GetComponent<UIButton>().isEnabled);
 
 		// One tap of backspace takes one character, and confirm is off again.
 		Play.Run("click " + Keys + "BS_B");
 		Play.Run("wait 1");
-		Assert.Equal("ABCD1234QWERTYU", Label("UI Root/CouponUI/EnterCode/Input/InputField/Label"));
-		Assert.Equal("TYU", Label("UI Root/CouponUI/EnterCode/Input/CodeLabel3"));
+		Assert.Equal("ABCD1234QWERTYU", Play.Label("UI Root/CouponUI/EnterCode/Input/InputField/Label"));
+		Assert.Equal("TYU", Play.Label("UI Root/CouponUI/EnterCode/Input/CodeLabel3"));
 		Assert.Throws<ArgumentException>(() => Play.Run("click UI Root/CouponUI/Button_Confirm"));
 
 		// A tap outside the keyboard puts it away.
 		Play.Run("click UI Root/CouponUI/Button_Facebook");
 		Play.Run("wait 0.5");
-		Assert.Null(Shown("UI Root/CustomKeyboard(Clone)"));
+		Assert.Null(Play.Shown("UI Root/CustomKeyboard(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -321,15 +280,15 @@ public class MainMenuTests
 		Play.Run("click UI Root/CouponUI/EnterCode/Input/InputField");
 		Type(code);
 		Play.Run("click UI Root/CouponUI/Button_Confirm");
-		Assert.Equal("This code has expired.", Label("UI Root/PopupWindow/UIAnchor/TextLabel"));
+		Assert.Equal("This code has expired.", Play.Label("UI Root/PopupWindow/UIAnchor/TextLabel"));
 		Assert.Equal(0, PlayerPrefs.GetInt("IsCouponUse" + code, 0));
 		Play.Run("click UI Root/PopupWindow/UIAnchor/OKButton");
 
 		Play.Run("click UI Root/CouponUI/EnterCode/Input/InputField");
 		Type(Constants._couponCode[1]);
-		string log = Log(() => Play.Run("click UI Root/CouponUI/Button_Confirm"));
+		string log = Play.Log(() => Play.Run("click UI Root/CouponUI/Button_Confirm"));
 		Assert.Contains("Already use", log);
-		Assert.Equal("This code is not valid.", Label("UI Root/PopupWindow/UIAnchor/TextLabel"));
+		Assert.Equal("This code is not valid.", Play.Label("UI Root/PopupWindow/UIAnchor/TextLabel"));
 		Assert.Equal(0, GameDataManager.GetCash());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -344,8 +303,8 @@ public class MainMenuTests
 		Engine.Frame();
 		Play.Run("click UI Root/BottomUIAnchor/GameCenterButton");
 		Play.Run("wait 0.2");
-		Assert.Equal("Weekly", Label("UI Root/RankingUI/TopUIAnchor/Label_Title"));
-		Assert.Equal("1", Label("UI Root/RankingUI/TopUIAnchor/Label_MyRank_Num"));
+		Assert.Equal("Weekly", Play.Label("UI Root/RankingUI/TopUIAnchor/Label_Title"));
+		Assert.Equal("1", Play.Label("UI Root/RankingUI/TopUIAnchor/Label_MyRank_Num"));
 		foreach (string tab in new[] { "Weekly", "World", "Friends" })
 		{
 			Play.Run("click UI Root/RankingUI/TopUIAnchor/Button_" + tab);
@@ -353,7 +312,7 @@ public class MainMenuTests
 			Transform first = GameObject.Find("UI Root/RankingUI/" + tab + "RankScrollView").transform.GetChild(0);
 			Assert.Equal("987654321m", first.Find("Label_Distance").GetComponent<UILabel>().text);
 			Assert.Equal("rank_line_type3", first.GetComponent<UIButton>().normalSprite);
-			Assert.Null(Shown("UI Root/RankingUI/" + tab + "RankIndicatorPanel"));
+			Assert.Null(Play.Shown("UI Root/RankingUI/" + tab + "RankIndicatorPanel"));
 		}
 		Play.Run("click UI Root/RankingUI/TopUIAnchor/CloseButton");
 		Assert.Equal(5000f, RankingUIController.GetSharedInstance().transform.localPosition.x);
@@ -370,18 +329,18 @@ public class MainMenuTests
 		Play.Run("click UI Root/BottomUIAnchor/SettingAnchor/DetailSettingButton");
 		Play.Run("drag UI Root/SoundSettingUI/BGMSliderBar/Thumb -30 0");
 		Play.Run("drag UI Root/SoundSettingUI/SFXSliderBar/Thumb 25 0");
-		Assert.Equal("75", Label("UI Root/SoundSettingUI/SFXValueLabel"));
+		Assert.Equal("75", Play.Label("UI Root/SoundSettingUI/SFXValueLabel"));
 		Assert.Equal(0.2f, AudioManager.GetSharedInstance()._bgmVolume, 3);
 
-		Restart(save);
+		Play.ToMainMenu(save);
 		Assert.Equal(0.2f, GameDataManager.GetBGM_Volume(), 3);
 		Assert.Equal(0.2f, AudioManager.GetSharedInstance()._bgmVolume, 3);
-		Assert.Equal("75", Label("UI Root/SoundSettingUI/SFXValueLabel"));
+		Assert.Equal("75", Play.Label("UI Root/SoundSettingUI/SFXValueLabel"));
 
 		// A double tap on a thumb puts it back to 50.
 		Play.Run("click UI Root/SoundSettingUI/SFXSliderBar/Thumb");
 		Play.Run("click UI Root/SoundSettingUI/SFXSliderBar/Thumb");
-		Assert.Equal("50", Label("UI Root/SoundSettingUI/SFXValueLabel"));
+		Assert.Equal("50", Play.Label("UI Root/SoundSettingUI/SFXValueLabel"));
 		Assert.Equal(0.5f, GameDataManager.GetSFX_Volume());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -391,13 +350,13 @@ public class MainMenuTests
 	[Fact]
 	public void DailyNotificationIsRegisteredForTomorrowNoon()
 	{
-		string log = Log(() => MainMenu(Lobby));
+		string log = Play.Log(() => MainMenu(Lobby));
 		DateTime t = DateTime.Today.AddDays(1);
 		string text = LocalizationManager.GetSharedInstance().GetScript("PUSH_DAILY", false);
 		Assert.Contains("Android: RegistLocalNotification(0, " + t.ToString("MM-dd-yy") + ", Bike Runner, " + text
 			+ ", " + t.Year + "/" + t.Month + "/" + t.Day + "/12/12)", log);
 
-		log = Log(() => LocalNotificationManager.GetSharedInstance().RegistStarterPackNoti(new DateTime(2030, 1, 2, 3, 4, 0)));
+		log = Play.Log(() => LocalNotificationManager.GetSharedInstance().RegistStarterPackNoti(new DateTime(2030, 1, 2, 3, 4, 0)));
 		Assert.Contains("RegistLocalNotification(1, 01-02-30, Bike Runner, "
 			+ LocalizationManager.GetSharedInstance().GetScript("PUSH_STARTER_PACK", false) + ", 2030/1/2/3/4)", log);
 		Assert.Empty(Engine.Exceptions);
@@ -410,7 +369,7 @@ public class MainMenuTests
 		Assert.Throws<ArgumentException>(() => Play.Run("click UI Root/QuickStartButton"));
 		Play.Run("wait 0.2");
 		Assert.Equal(0, PlayerPrefs.GetInt("LocalNotiRegist", 1));
-		string log = Log(() =>
+		string log = Play.Log(() =>
 		{
 			Play.Run("click UI Root/QuickStartButton");
 			Play.Until(() => Application.loadedLevelName == "ShopScene", 2);
@@ -429,19 +388,19 @@ public class MainMenuTests
 		Play.Run("click UI Root/CouponUI/EnterCode/Input/InputField");
 		Type("ABCD1234QWERTYUI");
 		Play.Run("click UI Root/CouponUI/Button_Confirm");
-		Assert.True(PopupOpen());
+		Assert.True(Play.PopupOpen());
 
 		Play.Run("key escape");
 		Play.Run("wait 0.3");
-		Assert.False(PopupOpen());
+		Assert.False(Play.PopupOpen());
 		Assert.NotNull(GameObject.Find("UI Root/CouponUI"));
 
 		Play.Run("key escape");
-		Assert.Null(Shown("UI Root/CouponUI"));
+		Assert.Null(Play.Shown("UI Root/CouponUI"));
 
 		Play.Run("key escape");
-		Assert.True(PopupOpen());
-		Assert.Equal("Quit", Label("UI Root/PopupWindow/UIAnchor/TitleLabel"));
+		Assert.True(Play.PopupOpen());
+		Assert.Equal("Quit", Play.Label("UI Root/PopupWindow/UIAnchor/TitleLabel"));
 		Play.Run("click UI Root/PopupWindow/UIAnchor/OKButton");
 		Assert.True(Engine.QuitRequested);
 		Assert.Empty(Engine.Exceptions);

@@ -12,7 +12,7 @@ public static class Play
 	// device language; returns the save file's path.
 	public static string Start(string prefsFile = null, string language = "en")
 	{
-		prefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
+		prefsFile = prefsFile ?? SaveWith("");
 		Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
 		PlayerPrefs.Save();
 		PlayerPrefs.FilePath = prefsFile;
@@ -29,4 +29,39 @@ public static class Play
 	}
 
 	public static void Run(string command) { Console.Write(Commands.Run(command)); }
+
+	// A new save file holding these prefs (JSON members such as "IsTutorialClear":"i:1").
+	public static string SaveWith(string prefs)
+	{
+		string file = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(file, "{" + prefs + "}");
+		return file;
+	}
+
+	// A start on the save (past the tutorial run), played until the main menu is up; returns the save.
+	public static string ToMainMenu(string prefsFile)
+	{
+		Start(prefsFile);
+		Until(() => Application.loadedLevelName == "MainMenuScene", 5);
+		Engine.Frame();
+		return prefsFile;
+	}
+
+	// What the game prints (Debug.Log, the stand-ins) while the action runs.
+	public static string Log(Action action)
+	{
+		TextWriter standard = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { action(); }
+		finally { Console.SetOut(standard); }
+		return log.ToString();
+	}
+
+	// The object at the path if it is there and shown (GameObject.Find would make it on a placeholder).
+	public static GameObject Shown(string path) { return Commands.Existing(path); }
+
+	public static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	public static bool PopupOpen() { return GameObject.Find("UI Root/PopupWindow").GetComponent<UIPanel>().enabled; }
 }

@@ -15,7 +15,6 @@ public class RunTests
 
 	static PlayerController Player { get { return PlayerController.GetSharedInstance(); } }
 	static GameManager Game { get { return GameManager.GetSharedInstance(); } }
-	static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 	static bool Active(string path) { return GameObject.Find(path) != null; }
 	static BackgroundManager.BackgroundTheme Theme { get { return BackgroundManager.GetSharedInstance().GetBackgroundTheme(); } }
 
@@ -28,10 +27,7 @@ public class RunTests
 	// A run of the given stage, started as a player does: main menu, quick start, the lobby's stage select.
 	static void StartRun(string prefs = "", int stage = 0)
 	{
-		string file = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
-		File.WriteAllText(file, "{" + Cleared + prefs + "}");
-		Play.Start(file);
-		Play.Until(() => Application.loadedLevelName == "MainMenuScene", 5);
+		Play.ToMainMenu(Play.SaveWith(Cleared + prefs));
 		Play.Run("wait 0.5");
 		Play.Run("click UI Root/QuickStartButton");
 		Play.Until(() => Application.loadedLevelName == "ShopScene", 3);
@@ -89,7 +85,7 @@ public class RunTests
 		Assert.Equal(6, Player.GetBikeIndex());
 
 		Play.Run("contact Player | " + Tile + "WaitMoveLeftEventTrigger");
-		Assert.Equal("Hold left or right to steer.", Label(Tutorial + "0_Tutorial_Script_Label"));
+		Assert.Equal("Hold left or right to steer.", Play.Label(Tutorial + "0_Tutorial_Script_Label"));
 		Assert.Equal(0, Time.timeScale);
 		Play.Run("wait 1.2");
 		Play.Run("press " + Tutorial + "LeftMoveButton");
@@ -126,7 +122,7 @@ public class RunTests
 		Assert.True(Player.GetIsBoost());
 
 		Play.Run("contact Player | " + tile + "TutorialEndEventTrigger");
-		Assert.Equal("Magnum", Label(Tutorial + "UnlockUI(Clone)/UIAnchor/NameLabel"));
+		Assert.Equal("Magnum", Play.Label(Tutorial + "UnlockUI(Clone)/UIAnchor/NameLabel"));
 		Play.Run("click " + Tutorial + "UnlockUI(Clone)/UIAnchor/OKButton");
 		Play.Run("click UI Root/Panel/TutorialCompleteWindowAnchor(Clone)/UIAnchor/OKButton");
 		Play.Until(() => Application.loadedLevelName == "MainMenuScene", 5);
@@ -162,14 +158,14 @@ public class RunTests
 		Assert.False(Game._isTutorial);
 		Assert.Equal(BackgroundManager.BackgroundTheme.WheatField, Theme);
 		Play.Run("wait 3");
-		Assert.True(int.Parse(Label(Top + "DistanceLabel")) > 50);
+		Assert.True(int.Parse(Play.Label(Top + "DistanceLabel")) > 50);
 
 		NextStage();
 		Assert.Equal(BackgroundManager.BackgroundTheme.JungleForest, Theme);
 		Assert.Equal(2, Game.GetRunPhase());
 		Assert.InRange(Player.transform.position.z, 0f, 30f);
 		Assert.InRange(Game.GetRunDistance(), 5000f, 5030f);
-		Assert.Equal("Stage 2", Label("UI Root/Panel/UIAnchor/CinematicUIAnchor/StageLabel"));
+		Assert.Equal("Stage 2", Play.Label("UI Root/Panel/UIAnchor/CinematicUIAnchor/StageLabel"));
 		for (int i = 0; i < 4; i++) NextStage();
 		Assert.Equal(BackgroundManager.BackgroundTheme.HalloweenFestival, Theme);
 		Assert.Empty(Engine.Exceptions);
@@ -219,7 +215,7 @@ public class RunTests
 		Assert.Equal(0, Game.GetEarnedGold());
 		Play.Until(() => !Player.GetIsBoost(), 10);
 		Assert.Equal(PlayerController.PlayerState.Run, Player.GetPlayerState());
-		Assert.Equal("0%", Label(Top + "FeverPointGauge/FeverPercentageLabel"));
+		Assert.Equal("0%", Play.Label(Top + "FeverPointGauge/FeverPercentageLabel"));
 		Play.Run("wait 3");
 		Assert.Equal(5, Game.GetEarnedGold());
 		Assert.Empty(Engine.Exceptions);
@@ -235,7 +231,7 @@ public class RunTests
 		Play.Run("contact Player | MysteryBox");
 		Play.Run("wait 3");
 		Assert.Equal(1, Game.GetEarnedCash());
-		Assert.Equal("1", Label(Top + "BuckCountLabel"));
+		Assert.Equal("1", Play.Label(Top + "BuckCountLabel"));
 
 		// The fever trailer drives in; the rider drafts behind it, shielded, then it leaves.
 		ObjectManager.GetSharedInstance().LoadSingleMysteryBox(anchor, Player.transform.position, PlayerController.ItemType.FeverTruck);
@@ -271,7 +267,7 @@ public class RunTests
 		Play.Until(() => Active("LeftTruck0") || Active("RightTruck0"), 15);
 		string truck = Active("LeftTruck0") ? "LeftTruck0" : "RightTruck0";
 		Play.Run("contact Player/Bike | " + truck);
-		Assert.Equal("50/100", Label(Top + "HealthPointGauge/HealthPointLabel"));
+		Assert.Equal("50/100", Play.Label(Top + "HealthPointGauge/HealthPointLabel"));
 		Play.Run("contact Player/Bike | " + truck);
 		Assert.Equal(50, Player.GetPlayerHp());
 		Play.Run("wait 1.6");
@@ -279,7 +275,7 @@ public class RunTests
 		Assert.Equal(PlayerController.PlayerState.Crashed, Player.GetPlayerState());
 		Assert.Equal(GameManager.GameState.Revive, Game.GetGameState());
 		Play.Run("wait 5.1");
-		Assert.Equal("2", Label(Revive + "ReviveButton/Label"));
+		Assert.Equal("2", Play.Label(Revive + "ReviveButton/Label"));
 		Assert.True(Active(Revive + "ReviveVungleButton"));
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -306,7 +302,7 @@ public class RunTests
 		// The second offer costs more and has no ad; the first offer's ad revives for free.
 		Crash();
 		Play.Until(() => Active(Revive + "ReviveButton"), 6);
-		Assert.Equal("4", Label(Revive + "ReviveButton/Label"));
+		Assert.Equal("4", Play.Label(Revive + "ReviveButton/Label"));
 		Assert.False(Active(Revive + "ReviveVungleButton"));
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -342,7 +338,7 @@ public class RunTests
 		float z = Player.transform.position.z;
 		Play.Run("wait 1");
 		Assert.Equal(z, Player.transform.position.z);
-		Assert.Equal(Label(Top + "DistanceLabel"), Label("UI Root/PauseUI/PauseUIAnchor/CurrentDistanceLabel"));
+		Assert.Equal(Play.Label(Top + "DistanceLabel"), Play.Label("UI Root/PauseUI/PauseUIAnchor/CurrentDistanceLabel"));
 
 		Play.Run("click UI Root/PauseUI/PauseUIAnchor/BottomUIAnchor/SoundSettingButton");
 		Assert.Equal(Vector3.zero, SoundSettingUIController.GetSharedInstance().transform.localPosition);
@@ -376,7 +372,7 @@ public class RunTests
 		WaitForResult();
 		int best = GameDataManager.GetBestScore();
 		Assert.InRange(best, 9300, 9900);
-		Assert.Equal("1", Label(Result + "CenterUIAnchor/BottomAnchor/GoldLabel"));
+		Assert.Equal("1", Play.Label(Result + "CenterUIAnchor/BottomAnchor/GoldLabel"));
 		Assert.True(GameDataManager.GetGold() >= 101);
 		Assert.Equal(1, GameDataManager.GetStageUnlockIndex());
 		Assert.Equal(1, GameDataManager.GetLastPlayingStageIndex());
@@ -384,7 +380,7 @@ public class RunTests
 
 		// The reached stage's unlock popup holds the result until its OK; then the new record can be posted.
 		Play.Until(() => UnityEngine.Object.FindObjectOfType<UnlockUIController>() != null, 5);
-		Assert.Equal("Jungle Forest", Label(Result + "CenterUIAnchor/UnlockUI(Clone)/UIAnchor/NameLabel"));
+		Assert.Equal("Jungle Forest", Play.Label(Result + "CenterUIAnchor/UnlockUI(Clone)/UIAnchor/NameLabel"));
 		Play.Run("click " + Result + "CenterUIAnchor/UnlockUI(Clone)/UIAnchor/OKButton");
 		CloseQuestCard();
 		Play.Until(() => Active(Result + "CenterUIAnchor/TopAnchor/PostingButton"), 8);
@@ -405,7 +401,7 @@ public class RunTests
 		Crash();
 		WaitForResult();
 		Assert.Equal(9000, GameDataManager.GetBestScore());
-		Assert.Equal("9000", Label(Result + "CenterUIAnchor/BottomAnchor/BestScoreLabel"));
+		Assert.Equal("9000", Play.Label(Result + "CenterUIAnchor/BottomAnchor/BestScoreLabel"));
 		Assert.False(Active(Result + "CenterUIAnchor/TopAnchor/PostingButton"));
 		// The second run's bonus popup, and the ad gift: a finished ad opens the reward view.
 		CloseQuestCard();
