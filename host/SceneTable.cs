@@ -75,21 +75,15 @@ public static class SceneTable
 			Child(ui, "SoundSettingUI", typeof(SoundSettingUIController));
 		};
 
-		// The lobby: the rider and the six bikes on their stands (found by name; their textures and the
-		// bike body renderer are inspector references), the lobby UI and its panels.
+		// The lobby: the rider (with her clips' events) and the six bikes on their stands, found by name,
+		// the lobby UI and its panels.
 		Engine.Scenes["ShopScene"] = () =>
 		{
 			Engine.Placeholder("Main Camera", typeof(Camera)).tag = "MainCamera";
-			CharacterColorController rider = Engine.Placeholder("Amanda", typeof(CharacterColorController)).GetComponent<CharacterColorController>();
-			rider._characterTextures = new BikeTexture[Constants._bikeCount];
+			Engine.Placeholder("Amanda", typeof(CharacterColorController), typeof(LobbyCharacterAnimationController));
 			for (int i = 0; i < Constants._bikeCount; i++)
 			{
-				rider._characterTextures[i] = new BikeTexture { _texture = Textures(Constants._bikeColorCount[i]) };
-				BikeColorController bike = Engine.Placeholder("Bike_" + i, typeof(BikeColorController)).GetComponent<BikeColorController>();
-				bike._bikeColorTexture = Textures(Constants._bikeColorCount[i]);
-				bike._normalTexture = Textures(Constants._bikeColorCount[i]);
-				bike._tronEffectTexture = Textures(0);
-				bike._bikeBodyRenderer = bike.transform.Find("Body_0").GetComponent<SkinnedMeshRenderer>();
+				Engine.Placeholder("Bike_" + i, typeof(BikeColorController));
 				Engine.Placeholder("BikePoint" + i);
 			}
 			GameObject ui = Engine.Placeholder("UI Root", typeof(UIRoot), typeof(ShopUIController));

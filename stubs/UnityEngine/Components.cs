@@ -8,19 +8,17 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum AnimationCullingType { AlwaysAnimate, BasedOnRenderers, BasedOnClipBounds, BasedOnUserBounds }
+	public enum AnimationCullingType { BasedOnRenderers = 1 }
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum LightType { Spot, Directional, Point, Area }
-	public enum LightShadows { None, Hard, Soft }
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum LightType { Spot, Directional, Point }
+	public enum LightShadows { None, Hard }
+	public enum RigidbodyInterpolation { None, Interpolate }
+	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
 	[Flags]
 	public enum RigidbodyConstraints
 	{
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeAll = 126
 	}
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
@@ -44,7 +42,6 @@ namespace UnityEngine
 		public TextAsset() { _text = ""; }
 		internal TextAsset(string text) { _text = text; }
 		public string text { get { return _text; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(_text); } }
 	}
 	public class AudioClip : Object
 	{
@@ -71,9 +68,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, object> p in source._properties) _properties[p.Key] = p.Value;
 		}
 		public void SetColor(string property, Color value) { if (property == "_Color") color = value; else _properties[property] = value; }
-		public Color GetColor(string property) { object v; return property == "_Color" ? color : _properties.TryGetValue(property, out v) ? (Color)v : Color.clear; }
 		public void SetTexture(string property, Texture value) { if (property == "_MainTex") mainTexture = value; else _properties[property] = value; }
-		public void SetTextureOffset(string property, Vector2 value) { if (property == "_MainTex") mainTextureOffset = value; else _properties[property + "_ST"] = value; }
 		public void SetFloat(string property, float value) { _properties[property] = value; }
 		public float GetFloat(string property) { object v; return _properties.TryGetValue(property, out v) ? (float)v : 0f; }
 		internal override Object CloneAsset() { return new Material(this); }
@@ -87,7 +82,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool castShadows = true;
-		public bool receiveShadows = true;
 		public Material[] sharedMaterials = new Material[] { new Material() };
 		bool _instanced;
 		public Material sharedMaterial
@@ -108,7 +102,6 @@ namespace UnityEngine
 		public Material[] materials { get { Material m = material; return sharedMaterials; } set { sharedMaterials = value; _instanced = true; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
-	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh;
@@ -132,7 +125,6 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = Color.black;
 		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-		public int cullingMask = -1;
 		// The main camera is the first enabled camera tagged MainCamera.
 		public static Camera main
 		{
@@ -167,13 +159,9 @@ namespace UnityEngine
 		}
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
-		public void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += torque * Time.fixedDeltaTime / mass; }
 	}
 
-	public class HingeJoint : Component
-	{
-		public bool useMotor, useSpring, useLimits;
-	}
+	public class HingeJoint : Component { }
 
 	public class Collider : Component
 	{
@@ -187,13 +175,6 @@ namespace UnityEngine
 		public Vector3 center, size = Vector3.one;
 		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
 	}
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-	}
-	public class CapsuleCollider : Collider { }
-	public class MeshCollider : Collider { }
 
 	public struct ContactPoint
 	{
@@ -220,15 +201,14 @@ namespace UnityEngine
 	{
 		public float length = 1f;
 		public WrapMode wrapMode;
-		public float frameRate = 30f;
-		public void AddEvent(AnimationEvent e) { }
+		internal readonly List<AnimationEvent> _events = new List<AnimationEvent>();
+		// The clip keeps a copy: the caller may reuse the event for the next one.
+		public void AddEvent(AnimationEvent e) { _events.Add(new AnimationEvent { functionName = e.functionName, time = e.time }); }
 	}
 	public class AnimationEvent
 	{
-		public string functionName, stringParameter;
-		public float floatParameter, time;
-		public int intParameter;
-		public Object objectReferenceParameter;
+		public string functionName;
+		public float time;
 	}
 	public class AnimationState
 	{
@@ -247,7 +227,6 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		public WrapMode wrapMode;
-		public bool playAutomatically = true;
 		public AnimationCullingType cullingType;
 		Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
 
@@ -268,24 +247,17 @@ namespace UnityEngine
 			if (c == null) c = new AnimationClip { name = name };
 			_states[name] = new AnimationState { name = name, clip = c, wrapMode = c.wrapMode };
 		}
-		public AnimationClip GetClip(string name) { return State(name).clip; }
-		public int GetClipCount() { return _states.Count; }
 		public bool isPlaying { get { return _states.Values.Any(s => s.enabled); } }
-		public bool IsPlaying(string name) { AnimationState s; return _states.TryGetValue(name, out s) && s.enabled; }
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
-		public bool Play(string name, PlayMode mode)
+		public bool Play(string name)
 		{
 			AnimationState s = State(name);
 			foreach (AnimationState o in _states.Values) if (o != s) o.enabled = false;
 			s.enabled = true; s.time = 0; s.weight = 1;
 			return true;
 		}
-		public bool Play(PlayMode mode) { return Play(); }
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
-		public void Blend(string name) { State(name).enabled = true; }
 		public void Stop() { foreach (AnimationState s in _states.Values) { s.enabled = false; s.time = 0; } }
 		public void Stop(string name) { AnimationState s; if (_states.TryGetValue(name, out s)) { s.enabled = false; s.time = 0; } }
 		public void Sample() { }
@@ -294,10 +266,15 @@ namespace UnityEngine
 		void IFrameUpdate.FrameUpdate()
 		{
 			if (!enabled) return;
-			foreach (AnimationState s in _states.Values)
+			foreach (AnimationState s in _states.Values.ToArray())
 			{
 				if (!s.enabled) continue;
+				float from = s.time;
 				s.time += Time.deltaTime * s.speed;
+				// An event whose time the clip passes calls its function on the object's scripts.
+				foreach (AnimationEvent e in s.clip._events)
+					if (e.time > from && e.time <= s.time) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+				if (!s.enabled) continue;
 				WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
 				if (s.time >= s.length && (w == WrapMode.Default || w == WrapMode.Once)) { s.enabled = false; s.time = 0; }
 			}
@@ -316,7 +293,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f, time, minDistance = 1f, maxDistance = 500f, dopplerLevel = 1f, spatialBlend;
 		public bool loop, mute, playOnAwake = true, ignoreListenerVolume;
-		public AudioRolloffMode rolloffMode;
 		bool _playing, _paused;
 		public bool isPlaying { get { return _playing && !_paused; } }
 		public void Play() { _playing = clip != null; _paused = false; time = 0; }
@@ -333,7 +309,6 @@ namespace UnityEngine
 		}
 		void IFrameUpdate.AfterClone() { _playing = false; }
 	}
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
 	// Plays for its duration (forever when it loops); emits nothing that can be seen.
 	public class ParticleSystem : Component, IFrameUpdate
@@ -343,15 +318,12 @@ namespace UnityEngine
 		public bool loop = true, playOnAwake = true, enableEmission = true;
 		bool _playing;
 		public bool isPlaying { get { return _playing; } }
-		public bool isStopped { get { return !_playing; } }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { _playing = true; time = 0; if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false); }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { _playing = false; if (withChildren) foreach (ParticleSystem p in Children()) p.Stop(false); }
 		public void Clear() { }
 		public void Clear(bool withChildren) { }
-		public void Simulate(float t) { time += t; }
-		public void Emit(int count) { }
 		IEnumerable<ParticleSystem> Children() { return GetComponentsInChildren<ParticleSystem>(true).Where(p => p != this); }
 		void IFrameUpdate.FrameUpdate()
 		{

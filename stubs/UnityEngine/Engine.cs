@@ -30,9 +30,8 @@ namespace UnityEngine
 		public sealed class Invocation
 		{
 			public readonly string method;
-			public float due;
-			public readonly float repeat;
-			public Invocation(string method, float due, float repeat) { this.method = method; this.due = due; this.repeat = repeat; }
+			public readonly float due;
+			public Invocation(string method, float due) { this.method = method; this.due = due; }
 		}
 
 		// Empties the scene and the clock (a new start, for the tests).
@@ -274,7 +273,7 @@ namespace UnityEngine
 				foreach (Invocation inv in b._invokes.ToArray())
 				{
 					if (inv.due > Time.time || !b._invokes.Contains(inv)) continue;
-					if (inv.repeat >= 0) inv.due += Mathf.Max(inv.repeat, FrameTime); else b._invokes.Remove(inv);
+					b._invokes.Remove(inv);
 					Call(b, inv.method);
 				}
 				foreach (Coroutine c in b._coroutines.ToArray())

@@ -9,13 +9,11 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
 	public class Object
 	{
 		string _name;
 		internal bool _destroyed;
-		public HideFlags hideFlags;
 		public virtual string name { get { return _name; } set { _name = value; } }
 
 		static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o._destroyed; }
@@ -28,12 +26,10 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return this == (o as Object); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public int GetInstanceID() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.DestroyLater(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (Alive(obj)) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
@@ -192,7 +188,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).FirstOrDefault(g => g.tag == tag); }
 	}
 
 	public class Component : Object
@@ -272,7 +267,6 @@ namespace UnityEngine
 		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int index) { return _children[index]; }
 		public IEnumerator GetEnumerator() { return _children.ToList().GetEnumerator(); }
-		public void DetachChildren() { foreach (Transform c in _children.ToArray()) c.parent = null; }
 
 		// Finds a child by a path of names. On a placeholder a missing child is made, as a placeholder.
 		public Transform Find(string path)
@@ -304,10 +298,7 @@ namespace UnityEngine
 			set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -315,19 +306,9 @@ namespace UnityEngine
 			Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
-		public void Translate(Vector3 d) { Translate(d, Space.Self); }
-		public void Translate(Vector3 d, Space space) { position += space == Space.Self ? rotation * d : d; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(Vector3 euler, Space space)
-		{
-			if (space == Space.Self) localRotation = localRotation * Quaternion.Euler(euler);
-			else rotation = Quaternion.Euler(euler) * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+		// In the object's own space, as the engine's defaults are.
+		public void Translate(Vector3 d) { position += rotation * d; }
+		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -337,8 +318,6 @@ namespace UnityEngine
 		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
 		public void LookAt(Transform target) { LookAt(target.position); }
 	}
-
-	public enum Space { World, Self }
 
 	public class Coroutine
 	{
@@ -355,15 +334,12 @@ namespace UnityEngine
 		internal float _seconds;
 		public WaitForSeconds(float seconds) { _seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool _awoken, _started;
 		internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
 		internal readonly List<Engine.Invocation> _invokes = new List<Engine.Invocation>();
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -378,11 +354,9 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine._done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in _coroutines) c._done = true; }
 
-		public void Invoke(string methodName, float time) { _invokes.Add(new Engine.Invocation(methodName, Time.time + time, -1)); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { _invokes.Add(new Engine.Invocation(methodName, Time.time + time, repeatRate)); }
+		public void Invoke(string methodName, float time) { _invokes.Add(new Engine.Invocation(methodName, Time.time + time)); }
 		public void CancelInvoke() { _invokes.Clear(); }
 		public void CancelInvoke(string methodName) { _invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return _invokes.Any(i => i.method == methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -56,20 +56,18 @@ namespace UnityEngine
 	public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13, Mouse0 = 323, Mouse1 = 324 }
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>(), _held = new HashSet<KeyCode>(), _up = new HashSet<KeyCode>();
-		static readonly List<KeyCode> _pendingUp = new List<KeyCode>();
-		// The host's key: down this frame, up the next.
-		public static void PressKey(KeyCode key) { _down.Add(key); _held.Add(key); _pendingUp.Add(key); }
+		static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>(), _up = new HashSet<KeyCode>();
+		// The host's key: down in the next frame, up in the one after.
+		public static void PressKey(KeyCode key) { _down.Add(key); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
 		internal static void EndFrame()
 		{
 			_up.Clear();
-			foreach (KeyCode k in _pendingUp.Where(k => _down.Contains(k)).ToArray()) { _up.Add(k); _held.Remove(k); _pendingUp.Remove(k); }
+			_up.UnionWith(_down);
 			_down.Clear();
 		}
-		internal static void Reset() { _down.Clear(); _held.Clear(); _up.Clear(); _pendingUp.Clear(); }
+		internal static void Reset() { _down.Clear(); _up.Clear(); }
 	}
 
 	public static class Physics
@@ -77,13 +75,11 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return Engine.Raycast(origin, direction, distance); }
 	}
 
-	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 	public static class RenderSettings
 	{
 		public static bool fog;
 		public static Color fogColor = Color.white;
 		public static float fogDensity = 0.01f;
-		public static FogMode fogMode = FogMode.ExponentialSquared;
 		public static Color ambientLight = Color.black;
 		public static Material skybox;
 	}
@@ -149,8 +145,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Set(key, "i:" + value); }
 		public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, "s:" + value); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { _dirty |= Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); _dirty = true; }
 		public static void Save() { _dirty |= _values != null; Flush(); }
 		internal static void Flush()
@@ -166,7 +160,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 }
