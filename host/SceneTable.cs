@@ -73,6 +73,8 @@ public static class SceneTable
 			Child(ui, "GoldAndCashUIPanel", typeof(GoldAndCashUIPanelController));
 			Child(ui, "PopupWindow", typeof(PopupWindowController));
 			Child(ui, "SoundSettingUI", typeof(SoundSettingUIController));
+			// The revive offer is hidden until a crash opens it.
+			Child(ui, "Panel/UIAnchor/ReviveUI").SetActive(false);
 		};
 
 		// The lobby: the rider (with her clips' events) and the six bikes on their stands, found by name,
