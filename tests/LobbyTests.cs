@@ -354,6 +354,22 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void CashPaidThroughBillingIsGiven()
+	{
+		Lobby(Cleared, 0, 5);
+		AndroidPlatform.PurchasesSucceed = true;
+		try
+		{
+			Play.Run("click UI Root/GoldAndCashUIPanel/CashButton");
+			Play.Run("click " + Iap + "Tab_Contents/Cash/Cash_Item_2/Button_Buy");
+			Engine.Frame();
+		}
+		finally { AndroidPlatform.PurchasesSucceed = false; }
+		Assert.Equal(5 + Constants._iapCashAmount[1], GameDataManager.GetCash());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void GoldWithoutCashTurnsToTheCashTabAndUnpaidPacksGiveNothing()
 	{
 		Lobby(Cleared + ",\"IsStarterPackExpose\":\"i:1\",\"IsMasterPackExpose\":\"i:1\"", 0, 5);
