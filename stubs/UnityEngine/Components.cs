@@ -57,14 +57,13 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
-		public Vector2 mainTextureScale = Vector2.one;
 		public int renderQueue = 2000;
 		readonly Dictionary<string, object> _properties = new Dictionary<string, object>();
 		public Material() { }
 		public Material(Material source)
 		{
 			name = source.name; shader = source.shader; color = source.color; mainTexture = source.mainTexture;
-			mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale; renderQueue = source.renderQueue;
+			mainTextureOffset = source.mainTextureOffset; renderQueue = source.renderQueue;
 			foreach (KeyValuePair<string, object> p in source._properties) _properties[p.Key] = p.Value;
 		}
 		public void SetColor(string property, Color value) { if (property == "_Color") color = value; else _properties[property] = value; }
@@ -124,7 +123,7 @@ namespace UnityEngine
 	{
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = Color.black;
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public float fieldOfView = 60f, depth;
 		// The main camera is the first enabled camera tagged MainCamera.
 		public static Camera main
 		{
@@ -142,8 +141,8 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f;
+		public Vector3 velocity;
+		public float mass = 1f, drag;
 		public bool isKinematic, useGravity = true;
 		public RigidbodyConstraints constraints;
 		public RigidbodyInterpolation interpolation;
@@ -291,20 +290,19 @@ namespace UnityEngine
 	public class AudioSource : Behaviour, IFrameUpdate
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, time, minDistance = 1f, maxDistance = 500f, dopplerLevel = 1f, spatialBlend;
-		public bool loop, mute, playOnAwake = true, ignoreListenerVolume;
+		public float volume = 1f, time, maxDistance = 500f;
+		public bool loop, mute, playOnAwake = true;
 		bool _playing, _paused;
 		public bool isPlaying { get { return _playing && !_paused; } }
-		public void Play() { _playing = clip != null; _paused = false; time = 0; }
-		public void Play(ulong delay) { Play(); }
-		public void PlayOneShot(AudioClip c) { }
+		// After Pause, Play goes on from where it stopped.
+		public void Play() { if (!_paused) time = 0; _playing = clip != null; _paused = false; }
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
 		public void Stop() { _playing = false; _paused = false; time = 0; }
 		public void Pause() { _paused = true; }
 		void IFrameUpdate.FrameUpdate()
 		{
 			if (!isPlaying) return;
-			time += Time.deltaTime * pitch;
+			time += Time.deltaTime;
 			if (time >= clip.length) { if (loop) time -= clip.length; else Stop(); }
 		}
 		void IFrameUpdate.AfterClone() { _playing = false; }
@@ -313,9 +311,9 @@ namespace UnityEngine
 	// Plays for its duration (forever when it loops); emits nothing that can be seen.
 	public class ParticleSystem : Component, IFrameUpdate
 	{
-		public float startSize = 1f, startSpeed = 5f, startLifetime = 5f, duration = 5f, emissionRate = 10f, playbackSpeed = 1f, time;
+		public float startSize = 1f, duration = 5f, emissionRate = 10f, time;
 		public Color startColor = Color.white;
-		public bool loop = true, playOnAwake = true, enableEmission = true;
+		public bool loop = true, playOnAwake = true;
 		bool _playing;
 		public bool isPlaying { get { return _playing; } }
 		public void Play() { Play(true); }
@@ -328,7 +326,7 @@ namespace UnityEngine
 		void IFrameUpdate.FrameUpdate()
 		{
 			if (!_playing) return;
-			time += Time.deltaTime * playbackSpeed;
+			time += Time.deltaTime;
 			if (!loop && time >= duration) _playing = false;
 		}
 		void IFrameUpdate.AfterClone() { _playing = false; }
