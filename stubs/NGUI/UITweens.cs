@@ -65,6 +65,14 @@ public abstract class UITweener : MonoBehaviour
 		comp.enabled = true;
 		return comp;
 	}
+
+	// A tween of no duration shows its end at once and stops.
+	protected void FinishIfInstant()
+	{
+		if (duration > 0f) return;
+		OnUpdate(1f);
+		enabled = false;
+	}
 }
 
 // Fades the object's widget or panel (else the first one below it).
@@ -95,11 +103,7 @@ public class TweenAlpha : UITweener
 		TweenAlpha comp = Begin<TweenAlpha>(go, duration);
 		comp.from = comp.value;
 		comp.to = alpha;
-		if (duration <= 0f)
-		{
-			comp.OnUpdate(1f);
-			comp.enabled = false;
-		}
+		comp.FinishIfInstant();
 		return comp;
 	}
 }
@@ -117,11 +121,7 @@ public class TweenScale : UITweener
 		TweenScale comp = Begin<TweenScale>(go, duration);
 		comp.from = comp.value;
 		comp.to = scale;
-		if (duration <= 0f)
-		{
-			comp.OnUpdate(1f);
-			comp.enabled = false;
-		}
+		comp.FinishIfInstant();
 		return comp;
 	}
 }
