@@ -1,6 +1,6 @@
 // The host's scene table: what each of the game's scenes holds. Scene files are not shipped, so each
 // scene is the root objects (placeholders) and components that the game's code finds, by the names it
-// finds them by; the rest of each screen is made by the placeholder rule (see DESIGN.md).
+// finds them by; the rest of each screen is made by the placeholder rule (see README.md).
 // Awake runs in the order the components are listed here, once the whole scene is built.
 using System;
 using UnityEngine;
@@ -18,7 +18,6 @@ public static class SceneTable
 		Engine.PlaceholderNodes["Bike_6"] = bikeNodes;
 		Engine.PlaceholderNodes["ChasingCop"] = new[] { "SkidDust", "CarDustLeft", "CarDustRight" };
 		Engine.PlaceholderNodes["NormalFallingTrailler"] = Engine.PlaceholderNodes["BigFallingTrailler"] = new[] { "FrontSpark", "RearSpark" };
-		Engine.PlaceholderNodes["GhostFlameRing"] = Engine.PlaceholderNodes["GhostFlameRingSecond"] = new[] { "ItemNode" };
 		Prefabs();
 
 		// The splash scene: CISceneManager on the UI root, LocalizationManager beside it.

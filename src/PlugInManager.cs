@@ -308,6 +308,8 @@ public class PlugInManager : MonoBehaviour
 	public	void	IAP_RestoreProducts(EventHandler hdr)
 	{
 		_restoreEventHandler				= hdr;
+		
+		curActivity.Call("RestoreProducts");
 	}
 	
 	public	void	RestoreProductsCallback(string productIDs)

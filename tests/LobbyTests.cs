@@ -406,7 +406,7 @@ public class LobbyTests
 		Play.Run("click " + Iap + "Tab/Starter");
 		Assert.Null(Play.Shown(Iap + "Tab_Contents/Starter/Restore/Button"));
 
-		string[] restored = { "com.briverio.RushStar.IAP.STARTER" };
+		string[] restored = { Constants._starterPackProductId_iOS };
 		InAppPopupUIController.ProcessRestore(restored, null);
 		Assert.Equal("Restore", Play.Label(Popup + "TitleLabel"));
 		Assert.Equal(ShopUIController.BikeUnlockState.Own, State(3));

@@ -44,11 +44,10 @@ public class MainMenuTests
 		string log = Play.Log(() => Play.Run("click UI Root/BottomUIAnchor/SettingAnchor/FacebookButton"));
 		Assert.Contains("Android: OpenFacebookPage(fb://profile/", log);
 
-		// Restore: the spinner shows until the store answers; an empty answer restores nothing.
+		// Restore: the spinner shows until the store answers (next frame); nothing sold, nothing restored.
 		Play.Run("click UI Root/BottomUIAnchor/SettingAnchor/RestoreButton");
-		Assert.Equal(Vector3.zero, SimpleLoadingUIController.GetSharedInstance().transform.localPosition);
-		PlugInManager.GetInstance().RestoreProductsCallback("");
 		Assert.Equal(5000f, SimpleLoadingUIController.GetSharedInstance().transform.localPosition.y);
+		Assert.Equal("Restore", Play.Label("UI Root/PopupWindow/UIAnchor/TitleLabel"));
 		Assert.False(GameDataManager.GetIsPurchaseStarterPack());
 		Assert.Empty(Engine.Exceptions);
 	}

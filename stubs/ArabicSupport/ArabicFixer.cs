@@ -22,11 +22,6 @@ namespace ArabicSupport
 			}
 		}
 
-		public static string Fix(string str)
-		{
-			return Fix(str, false, false);
-		}
-
 		public static string Fix(string str, bool showTashkeel, bool useHinduNumbers)
 		{
 			if (string.IsNullOrEmpty(str))

@@ -46,6 +46,7 @@ namespace UnityEngine
 		public static bool PurchasesSucceed;
 
 		private static readonly List<long> _scores = new List<long>();
+		private static readonly List<string> _sold = new List<string>();
 		private static bool _isConnected;
 
 		internal static void Run(string method, object[] args)
@@ -56,8 +57,15 @@ namespace UnityEngine
 					Send("CheckIsNewAvailableVersionCallback", Setting("GAME_NEWEST_VERSION", BundleVersion()));
 					break;
 				case "RequestProduct":
-					if(PurchasesSucceed)	Send("RequestProductSuccessCallback", null);
+					if(PurchasesSucceed)
+					{
+						_sold.Add((string)args[0]);
+						Send("RequestProductSuccessCallback", null);
+					}
 					else					Send("RequestProductFailedCallback", "PopupOpen");
+					break;
+				case "RestoreProducts":
+					Send("RestoreProductsCallback", string.Join("/", _sold));
 					break;
 				case "PlayVungleAd":
 					Send("VungleStartViewCallback", null);

@@ -30,7 +30,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 	public class Font : Object
 	{
@@ -49,7 +48,6 @@ namespace UnityEngine
 	}
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 	public class Material : Object
 	{
@@ -98,7 +96,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; _instanced = true; }
 		}
-		public Material[] materials { get { Material m = material; return sharedMaterials; } set { sharedMaterials = value; _instanced = true; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class SkinnedMeshRenderer : Renderer
@@ -108,7 +105,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
 	}
 
 	public class Light : Behaviour
@@ -246,7 +242,6 @@ namespace UnityEngine
 			if (c == null) c = new AnimationClip { name = name };
 			_states[name] = new AnimationState { name = name, clip = c, wrapMode = c.wrapMode };
 		}
-		public bool isPlaying { get { return _states.Values.Any(s => s.enabled); } }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string name)
 		{
@@ -258,7 +253,6 @@ namespace UnityEngine
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void Stop() { foreach (AnimationState s in _states.Values) { s.enabled = false; s.time = 0; } }
-		public void Stop(string name) { AnimationState s; if (_states.TryGetValue(name, out s)) { s.enabled = false; s.time = 0; } }
 		public void Sample() { }
 		public System.Collections.IEnumerator GetEnumerator() { return _states.Values.ToList().GetEnumerator(); }
 
@@ -320,8 +314,6 @@ namespace UnityEngine
 		public void Play(bool withChildren) { _playing = true; time = 0; if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false); }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { _playing = false; if (withChildren) foreach (ParticleSystem p in Children()) p.Stop(false); }
-		public void Clear() { }
-		public void Clear(bool withChildren) { }
 		IEnumerable<ParticleSystem> Children() { return GetComponentsInChildren<ParticleSystem>(true).Where(p => p != this); }
 		void IFrameUpdate.FrameUpdate()
 		{

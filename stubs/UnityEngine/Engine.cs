@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop (UnityEngine): the scene's objects, the MonoBehaviour
-// lifecycle, coroutines, Invoke, messages, Instantiate/Destroy, scene loading from the host's scene
+// lifecycle, coroutines, messages, Instantiate/Destroy, scene loading from the host's scene
 // table, and physics contacts delivered as messages. The host and the tests drive it frame by frame.
 using System;
 using System.Collections;
@@ -26,13 +26,6 @@ namespace UnityEngine
 		static readonly List<Action> _nextFrame = new List<Action>();
 		static string _pendingScene;
 		static AsyncOperation _pendingOperation;
-
-		public sealed class Invocation
-		{
-			public readonly string method;
-			public readonly float due;
-			public Invocation(string method, float due) { this.method = method; this.due = due; }
-		}
 
 		// Empties the scene and the clock (a new start, for the tests).
 		public static void Reset()
@@ -270,12 +263,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in _behaviours.ToArray())
 			{
 				if (b._destroyed || !b.gameObject.activeInHierarchy) continue;
-				foreach (Invocation inv in b._invokes.ToArray())
-				{
-					if (inv.due > Time.time || !b._invokes.Contains(inv)) continue;
-					b._invokes.Remove(inv);
-					Call(b, inv.method);
-				}
 				foreach (Coroutine c in b._coroutines.ToArray())
 				{
 					if (!c._done && c._waitUntil <= Time.time) { c._waitUntil = -1; Step(c); }
@@ -386,7 +373,7 @@ namespace UnityEngine
 				if (b._enabled) Call(b, "OnDisable");
 				Call(b, "OnDestroy");
 			}
-			if (b != null) { b.StopAllCoroutines(); b.CancelInvoke(); }
+			if (b != null) b.StopAllCoroutines();
 			c._destroyed = true;
 		}
 
@@ -609,6 +596,5 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone;
-		public float progress { get { return isDone ? 1f : 0.9f; } }
 	}
 }

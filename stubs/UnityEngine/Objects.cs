@@ -37,7 +37,6 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
 
 		public static T FindObjectOfType<T>() where T : Object { return Engine.AllComponents().OfType<T>().FirstOrDefault(); }
@@ -52,7 +51,7 @@ namespace UnityEngine
 		internal bool _activeSelf = true;
 		internal bool _dontDestroy;
 		internal bool _inScene;
-		// A placeholder stands for scene or prefab content that is not shipped (see DESIGN.md).
+		// A placeholder stands for scene or prefab content that is not shipped (see README.md).
 		public bool isPlaceholder;
 		Transform _transform;
 		public string tag = "Untagged";
@@ -60,10 +59,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool inScene)
 		{
 			this.name = name;
@@ -81,7 +76,6 @@ namespace UnityEngine
 		{
 			get { return _inScene && !_destroyed && _activeSelf && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -139,8 +133,6 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public HingeJoint hingeJoint { get { return GetComponent<HingeJoint>(); } }
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
@@ -149,13 +141,6 @@ namespace UnityEngine
 			if (!Engine.Send(this, method, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver on " + name);
 		}
-		public void BroadcastMessage(string method, object value, SendMessageOptions options)
-		{
-			if (!activeInHierarchy) return;
-			Engine.Send(this, method, value);
-			foreach (Transform child in _transform._children.ToArray()) child.gameObject.BroadcastMessage(method, value, options);
-		}
-		public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
 
 		// Finds an active object by name, or by a path from a root ("UI Root/QuickStartButton").
 		public static GameObject Find(string path)
@@ -198,14 +183,12 @@ namespace UnityEngine
 		public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
 		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
-		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
 		public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() where T : Component { return _gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return _gameObject.GetComponentsInChildren<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
-		public bool CompareTag(string t) { return _gameObject.tag == t; }
 
 		public Animation animation { get { return _gameObject.animation; } }
 		public Renderer renderer { get { return _gameObject.renderer; } }
@@ -215,14 +198,6 @@ namespace UnityEngine
 		public Light light { get { return _gameObject.light; } }
 		public Camera camera { get { return _gameObject.camera; } }
 		public ParticleSystem particleSystem { get { return _gameObject.particleSystem; } }
-		public HingeJoint hingeJoint { get { return _gameObject.hingeJoint; } }
-
-		public void SendMessage(string method) { _gameObject.SendMessage(method); }
-		public void SendMessage(string method, object value) { _gameObject.SendMessage(method, value); }
-		public void SendMessage(string method, object value, SendMessageOptions options) { _gameObject.SendMessage(method, value, options); }
-		public void SendMessage(string method, SendMessageOptions options) { _gameObject.SendMessage(method, options); }
-		public void BroadcastMessage(string method) { _gameObject.BroadcastMessage(method); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options) { _gameObject.BroadcastMessage(method, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -297,7 +272,6 @@ namespace UnityEngine
 			get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
 			set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
@@ -316,7 +290,6 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 	}
 
 	public class Coroutine
@@ -339,7 +312,6 @@ namespace UnityEngine
 	{
 		internal bool _awoken, _started;
 		internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
-		internal readonly List<Engine.Invocation> _invokes = new List<Engine.Invocation>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -350,14 +322,7 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, e, methodName);
 		}
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in _coroutines) if (c._methodName == methodName) c._done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in _coroutines) if (c._stack.Contains(routine)) c._done = true; }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine._done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in _coroutines) c._done = true; }
-
-		public void Invoke(string methodName, float time) { _invokes.Add(new Engine.Invocation(methodName, Time.time + time)); }
-		public void CancelInvoke() { _invokes.Clear(); }
-		public void CancelInvoke(string methodName) { _invokes.RemoveAll(i => i.method == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

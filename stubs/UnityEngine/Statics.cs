@@ -32,13 +32,10 @@ namespace UnityEngine
 		internal static void Reset() { _timeScale = 1f; deltaTime = 0; time = 0; unscaledTime = 0; frameCount = 0; }
 	}
 
-	public enum RuntimePlatform { Android = 11 }
 	public static class Application
 	{
 		public static int targetFrameRate = 60;
 		public static string loadedLevelName { get; internal set; }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isPlaying { get { return true; } }
 		// The scene is replaced at the end of the frame, as the engine does.
 		public static void LoadLevel(string name) { Engine.RequestScene(name); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestScene(name); }
@@ -136,11 +133,8 @@ namespace UnityEngine
 		static string Get(string key, string prefix) { string v; return Values.TryGetValue(key, out v) && v.StartsWith(prefix) ? v.Substring(prefix.Length) : null; }
 		static void Set(string key, string value) { Values[key] = value; _dirty = true; }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v = Get(key, "i:"); return v == null ? defaultValue : int.Parse(v); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { string v = Get(key, "f:"); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, "s:") ?? defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, "i:" + value); }
 		public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
