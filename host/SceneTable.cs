@@ -17,7 +17,8 @@ public static class SceneTable
 		Engine.PlaceholderNodes["Bike_5"] = new[] { "LeftBoostEffect", "RightBoostEffect", "LeftJetEffect", "RightJetEffect", "Front_Friction_Point", "Back_Friction_Point" };
 		Engine.PlaceholderNodes["Bike_6"] = bikeNodes;
 		Engine.PlaceholderNodes["ChasingCop"] = new[] { "SkidDust", "CarDustLeft", "CarDustRight" };
-		Engine.PlaceholderNodes["NormalFallingTrailler"] = Engine.PlaceholderNodes["BigFallingTrailler"] = new[] { "FrontSpark", "RearSpark" };
+		// Challenge Road's falling trailers, by their prefabs' names (the code renames the copies).
+		Engine.PlaceholderNodes["ChallengeRoadTrailler"] = Engine.PlaceholderNodes["ChallengeRoadTraillerBig"] = new[] { "FrontSpark", "RearSpark" };
 		Prefabs();
 
 		// The splash scene: CISceneManager on the UI root, LocalizationManager beside it.
@@ -100,9 +101,10 @@ public static class SceneTable
 	}
 
 	// What the prefab files (not shipped) hold that the code relies on: the bikes' tag, the object type
-	// of the pickups and obstacles that the code places, the result screen's stage select previews, the lava track's floor (its breaking pieces
-	// are gone before the rider reaches them, so only the whole track is floor) and the tutorial
-	// tile's course markers, jumping board, dodge zone and obstacle.
+	// of the pickups and obstacles that the code places, the vehicles' dodge zone, the item bubble
+	// tiles, Halloween's ghost bombers, the object tiles' random spot, the result screen's stage select
+	// previews, the lava track's floor and the tutorial tile's course markers, jumping board, dodge zone
+	// and obstacle.
 	static void Prefabs()
 	{
 		for (int i = 0; i <= Constants._bikeCount; i++) Prefab("Prefab/Bike/Bike_" + i).tag = "PlayerBikeTag";
@@ -110,22 +112,49 @@ public static class SceneTable
 		Typed("Prefab/Object/Common/CoinSack", ObjectManager.ObjectType.CoinSack, true);
 		Typed("Prefab/Object/Common/BoostCharger", ObjectManager.ObjectType.BoostCharger, true);
 		Typed("Prefab/Object/Common/MysteryBox", ObjectManager.ObjectType.MysteryBox, true).AddComponent<ItemBubbleController>();
-		foreach (string board in new[] { "WheatFieldTheme/WheatField", "JungleTheme/Jungle", "RailroadTheme/Railroad", "LavaTrackTheme/LavaTheme", "SnowVilleTheme/SnowVille", "GraveyardTheme/Graveyard" })
-			Typed("Prefab/Object/" + board + "_JumpingBoard", ObjectManager.ObjectType.JumpingBoard, true);
-		Typed("Prefab/Object/WheatFieldTheme/Truck0", ObjectManager.ObjectType.WheatFieldTruck, false);
-		Typed("Prefab/Object/WheatFieldTheme/Truck1", ObjectManager.ObjectType.WheatFieldTruck, false);
-		Typed("Prefab/Object/JungleTheme/Bison", ObjectManager.ObjectType.Bison, false);
+		Typed("Prefab/Coll_Item/CollectionItem", ObjectManager.ObjectType.CollectionItem, true);
+		// Item bubbles: the mystery box tile's three boxes, one a lane; Halloween's three ghosts that carry one.
+		GameObject boxes = Prefab("Prefab/Background/ObjectTile/MysteryBoxTile");
+		boxes.AddComponent<MysteryBoxTileController>();
+		GameObject ghosts = Prefab("Prefab/Background/ObjectTile/GraveyardItemBubbleTile");
+		ghosts.AddComponent<GraveyardItemBubbleTileController>();
+		for (int i = 0; i < 3; i++)
+		{
+			Bubble(boxes, "MysteryBox" + i).transform.localPosition = new Vector3(-3 + i * 3, 1, 0);
+			Bubble(ghosts, "ItemBubbleGhost" + i);
+		}
+		// Halloween's ghost bombers (GhostBomberController moves the Ghost node) and what each drops.
+		Typed("Prefab/Object/GraveyardTheme/GhostBomber_CoinSack", ObjectManager.ObjectType.GhostCoinSack, true).AddComponent<GhostBomberController>();
+		Typed("Prefab/Object/GraveyardTheme/GhostBomber_Pumkin", ObjectManager.ObjectType.BreakPumpkin, true).AddComponent<GhostBomberController>();
+		Typed("Prefab/Object/GraveyardTheme/GhostBomber_Curse", ObjectManager.ObjectType.CursePool, true).AddComponent<GhostBomberController>();
+		foreach (string board in new[] { "WheatFieldTheme/WheatField_", "JungleTheme/Jungle_", "RailroadTheme/Railroad_", "LavaTrackTheme/LavaTheme", "SnowVilleTheme/SnowVille_", "GraveyardTheme/Graveyard_" })
+			Typed("Prefab/Object/" + board + "JumpingBoard", ObjectManager.ObjectType.JumpingBoard, true);
+		Vehicle("Prefab/Object/WheatFieldTheme/Truck0", ObjectManager.ObjectType.WheatFieldTruck);
+		Vehicle("Prefab/Object/WheatFieldTheme/Truck1", ObjectManager.ObjectType.WheatFieldTruck);
+		Vehicle("Prefab/Object/JungleTheme/Bison", ObjectManager.ObjectType.Bison);
 		Typed("Prefab/Object/JungleTheme/RollingStone0", ObjectManager.ObjectType.JungleRollingStone, false);
 		Typed("Prefab/Object/JungleTheme/RollingStone1", ObjectManager.ObjectType.JungleRollingStone, false);
-		Typed("Prefab/Object/RailroadTheme/NormalTrainHead", ObjectManager.ObjectType.RailwayTrain, false);
-		Typed("Prefab/Object/RailroadTheme/TrainBody", ObjectManager.ObjectType.RailwayTrain, false);
-		Typed("Prefab/Object/RailroadTheme/ExpressTrainHead", ObjectManager.ObjectType.RailwayExpressTrain, false);
-		Typed("Prefab/Object/RailroadTheme/ExpressTrainBody", ObjectManager.ObjectType.RailwayExpressTrain, false);
-		Typed("Prefab/Object/SnowVilleTheme/SnowplowCar", ObjectManager.ObjectType.SnowplowCar, false);
+		Vehicle("Prefab/Object/RailroadTheme/NormalTrainHead", ObjectManager.ObjectType.RailwayTrain);
+		Vehicle("Prefab/Object/RailroadTheme/TrainBody", ObjectManager.ObjectType.RailwayTrain);
+		Vehicle("Prefab/Object/RailroadTheme/ExpressTrainHead", ObjectManager.ObjectType.RailwayExpressTrain);
+		Vehicle("Prefab/Object/RailroadTheme/ExpressTrainBody", ObjectManager.ObjectType.RailwayExpressTrain);
+		Vehicle("Prefab/Object/SnowVilleTheme/SnowplowCar", ObjectManager.ObjectType.SnowplowCar);
 		Prefab("Prefab/UI/StageSelectUIAnchor").AddComponent<StageSelectUIController>()._stageShortCutTexture = Textures(3 * Constants._stageCount);
-		BoxCollider floor = Prefab("Prefab/Background/Road/LavaTheme/StraightTrack").AddComponent<BoxCollider>();
-		floor.center = new Vector3(0, -0.5f, 10);
-		floor.size = new Vector3(3.2f, 1, 20);
+		// The lava track: each piece the code lays as track is floor (a lane 3.2 wide, a piece 20 long);
+		// a collapsed piece spans the two lanes beside the whole one.
+		Floor("StraightTrack", 0, 1);
+		Floor("BreakTrack0", 0, 1);
+		Floor("BreakTrack1", 0, 1);
+		Floor("LeftCollapsedTrack", -1.6f, 2);
+		Floor("RightCollapsedTrack", 1.6f, 2);
+		// Each object tile holds a random spot, which the code makes a boost charger or a collection item.
+		string tiles = "Prefab/Background/ObjectTile/";
+		for (int i = 0; i < 35; i++) Spot(tiles + "Wheat/Tile" + i);
+		for (int i = 0; i < 11; i++) Spot(tiles + "Graveyard/forest/Tile" + i);
+		for (int i = 0; i < 7; i++) Spot(tiles + "Graveyard/Reaper/Tile" + i);
+		for (int i = 0; i < 3; i++) Spot(tiles + "SnowVille/Cyclone/Tile" + i);
+		foreach (string themeTile in new[] { "Jungle/Tile0", "Jungle/JungleCowTile", "Railroad/Tile0", "Lava/Tile0", "SnowVille/Tile0" })
+			Spot(tiles + themeTile);
 
 		GameObject tile = Prefab("Prefab/Background/ObjectTile/Tutorial/TutorialTile");
 		foreach (TutorialEventTriggerController.TutorialEventTriggerType type in Enum.GetValues(typeof(TutorialEventTriggerController.TutorialEventTriggerType)))
@@ -137,13 +166,40 @@ public static class SceneTable
 
 	static GameObject Prefab(string path) { return (GameObject)Resources.Load(path); }
 
-	static GameObject Typed(string path, ObjectManager.ObjectType type, bool pickup)
+	static GameObject Typed(string path, ObjectManager.ObjectType type, bool pickup) { return Typed(Prefab(path), type, pickup); }
+
+	static GameObject Typed(GameObject go, ObjectManager.ObjectType type, bool pickup)
 	{
-		GameObject go = Prefab(path);
 		go.AddComponent<ObjectController>()._objectType = type;
 		go.AddComponent<BoxCollider>().isTrigger = pickup;
 		go.AddComponent<Rigidbody>().isKinematic = true;
 		return go;
+	}
+
+	// A vehicle is solid (a hit hurts); its dodge zone beside it is a trigger, which reports to the
+	// vehicle's body (TrainCollisionController, where the code adds one).
+	static void Vehicle(string path, ObjectManager.ObjectType type) { Node(Typed(path, type, false), "EvadeTrigger", true); }
+
+	// An item bubble of a tile: a mystery box pickup whose icons the placeholder rule makes.
+	static GameObject Bubble(GameObject tile, string name)
+	{
+		GameObject go = Typed(tile.transform.Find(name).gameObject, ObjectManager.ObjectType.MysteryBox, true);
+		go.AddComponent<ItemBubbleController>();
+		return go;
+	}
+
+	static void Floor(string piece, float x, int lanes)
+	{
+		BoxCollider floor = Prefab("Prefab/Background/Road/LavaTheme/" + piece).AddComponent<BoxCollider>();
+		floor.center = new Vector3(x, -0.5f, 10);
+		floor.size = new Vector3(3.2f * lanes, 1, 20);
+	}
+
+	static void Spot(string tile)
+	{
+		GameObject spot = Prefab(tile).transform.Find("RandomSpot").gameObject;
+		spot.AddComponent<ObjectController>()._objectType = ObjectManager.ObjectType.RandomSpot;
+		spot.AddComponent<RandomSpotController>();
 	}
 
 	// A node of a prefab that holds only what it is given (no placeholder: the rider's touch finds no

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -58,6 +59,16 @@ public class RunTests
 			Play.Run("contact Player/Bike | " + Array.Find(obstacles, Active));
 			Play.Run("wait 1.6");
 		}
+	}
+
+	// Rides to the first object tile that holds the named object, or whose random spot became it (the
+	// tiles ahead are hidden until the rider nears them), until that object shows.
+	static void RideTo(string name)
+	{
+		Transform tile = GameObject.Find("ObjectManager/ObjectAnchor").transform.Cast<Transform>()
+			.First(t => t.Cast<Transform>().Any(c => c.name == name || c.name == "RandomSpot" && c.Cast<Transform>().Any(g => g.name == name)));
+		Player.transform.position = new Vector3(0, 0, tile.position.z - 30);
+		Play.Until(() => Active(name), 5);
 	}
 
 	// The offer runs out; the result counts up its figures.
@@ -168,6 +179,34 @@ public class RunTests
 		Assert.Equal("Stage 2", Play.Label("UI Root/Panel/UIAnchor/CinematicUIAnchor/StageLabel"));
 		for (int i = 0; i < 4; i++) NextStage();
 		Assert.Equal(BackgroundManager.BackgroundTheme.HalloweenFestival, Theme);
+		// Challenge Road's falling trailers are built on entering it.
+		NextStage();
+		Assert.Equal(BackgroundManager.BackgroundTheme.ChallengeRoad, Theme);
+		Play.Run("wait 1");
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void HalloweenGhostsCarryItemsAndBombersDropGoldAPumpkinOrACurse()
+	{
+		StartRun(",\"LastPlayingStage\":\"i:5\",\"StageUnlockIndex\":\"i:5\"", 5);
+		Assert.Equal(BackgroundManager.BackgroundTheme.HalloweenFestival, Theme);
+		RideTo("ItemBubbleGhost0");
+		GameObject.Find("ItemBubbleGhost0").GetComponent<ItemBubbleController>().SetFixedItem(PlayerController.ItemType.Ruby);
+		Play.Run("contact Player | ItemBubbleGhost0");
+		Play.Run("wait 3");
+		Assert.Equal(1, Game.GetEarnedCash());
+
+		Player.transform.position = new Vector3(0, 0, 4300);
+		Play.Until(() => Active("GhostBomber_Curse(Clone)"), 10);
+		Play.Run("contact Player | GhostBomber_CoinSack(Clone)");
+		Play.Run("wait 3");
+		Assert.Equal(30, Game.GetEarnedGold());
+		Play.Run("contact Player | GhostBomber_Pumkin(Clone)");
+		Assert.Equal(70, Player.GetPlayerHp());
+		Play.Run("wait 1.5");
+		Play.Run("contact Player | GhostBomber_Curse(Clone)");
+		Assert.Equal(1, CharacterInfoManager.GetSharedInstance()._curse[(int)Theme]);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -222,20 +261,35 @@ public class RunTests
 	}
 
 	[Fact]
-	public void ItemsFromMysteryBoxes()
+	public void RandomSpotsHoldABoostChargerAndTheStageCollectionItem()
+	{
+		StartRun();
+		RideTo("BoostCharger");
+		Play.Run("contact Player | BoostCharger");
+		Assert.Equal("25%", Play.Label(Top + "FeverPointGauge/FeverPercentageLabel"));
+
+		RideTo("CollectionItem(Clone)");
+		Play.Run("contact Player | CollectionItem(Clone)");
+		Assert.Single(CharacterInfoManager.GetSharedInstance()._collectionList[0], found => found);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ItemsFromTheMysteryBoxTile()
 	{
 		StartRun();
 		Play.Run("wait 1");
-		Transform anchor = ObjectManager.GetSharedInstance().transform;
-		ObjectManager.GetSharedInstance().LoadSingleMysteryBox(anchor, Player.transform.position, PlayerController.ItemType.Ruby);
-		Play.Run("contact Player | MysteryBox");
+		RideTo("MysteryBox0");
+		// Each box shows its items in turn; these two are caught on the ruby and the fever trailer.
+		GameObject.Find("MysteryBox0").GetComponent<ItemBubbleController>().SetFixedItem(PlayerController.ItemType.Ruby);
+		GameObject.Find("MysteryBox1").GetComponent<ItemBubbleController>().SetFixedItem(PlayerController.ItemType.FeverTruck);
+		Play.Run("contact Player | MysteryBox0");
 		Play.Run("wait 3");
 		Assert.Equal(1, Game.GetEarnedCash());
 		Assert.Equal("1", Play.Label(Top + "BuckCountLabel"));
 
 		// The fever trailer drives in; the rider drafts behind it, shielded, then it leaves.
-		ObjectManager.GetSharedInstance().LoadSingleMysteryBox(anchor, Player.transform.position, PlayerController.ItemType.FeverTruck);
-		Play.Run("contact Player | MysteryBox");
+		Play.Run("contact Player | MysteryBox1");
 		Play.Run("wait 5");
 		Assert.Equal(CameraController.CameraState.FeverTruck, CameraController.GetSharedInstance().GetCameraState());
 		Assert.True(Player.GetIsUnbeatable());
@@ -258,14 +312,39 @@ public class RunTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Fact]
+	public void VolcanoEndsInABoardAndASkyBoostToTheSnowStorm()
+	{
+		StartRun(",\"LastPlayingStage\":\"i:3\",\"StageUnlockIndex\":\"i:3\"", 3);
+		// Ridden fast (the road is laid a tile a frame) over the pieces laid as track, to the last break,
+		// whose board leads to a sky boost.
+		for (float z = 0; Player.transform.position.z < 4010; z += 8)
+		{
+			Player.transform.position = new Vector3(0, 0, z);
+			Engine.Frame();
+		}
+		Assert.Equal(PlayerController.PlayerState.Run, Player.GetPlayerState());
+		Play.Run("contact Player | LavaThemeJumpingBoard(Clone)");
+		Play.Run("wait 0.5");
+		Play.Run("contact Player | MysteryBox");
+		Play.Until(() => Theme == BackgroundManager.BackgroundTheme.SnowStorm, 40);
+		Assert.Equal(BackgroundManager.BackgroundTheme.SnowStorm, Theme);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// ---- jobs 7 and 9: damage, crash and revive ----
 
 	[Fact]
-	public void ContactDamageShieldsThenHpZeroCrashesAndOffersRevive()
+	public void DodgeFillsTheGaugeContactDamageShieldsThenHpZeroCrashesAndOffersRevive()
 	{
 		StartRun();
 		Play.Until(() => Active("LeftTruck0") || Active("RightTruck0"), 15);
 		string truck = Active("LeftTruck0") ? "LeftTruck0" : "RightTruck0";
+		// Passing the truck: its dodge zone counts a dodge once the rider is still riding.
+		Play.Run("contact Player/Bike | TruckController/" + truck.Replace("0", "/") + truck + "/EvadeTrigger");
+		Play.Run("wait 0.3");
+		Assert.Equal("25%", Play.Label(Top + "FeverPointGauge/FeverPercentageLabel"));
+		Assert.Equal(0, Game.GetEarnedGold());
 		Play.Run("contact Player/Bike | " + truck);
 		Assert.Equal("50/100", Play.Label(Top + "HealthPointGauge/HealthPointLabel"));
 		Play.Run("contact Player/Bike | " + truck);
