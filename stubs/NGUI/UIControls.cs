@@ -209,14 +209,14 @@ public class UIScrollView : MonoBehaviour
 public class SpringPanel : MonoBehaviour
 {
 	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
+	const float Strength = 10f;
 
 	void Update()
 	{
 		float delta = Mathf.Min(RealTime.deltaTime, 1f);
 		Vector3 before = transform.localPosition;
-		// The kit's spring: a lerp by strength/1000 for each millisecond.
-		Vector3 after = before + (target - before) * (1f - Mathf.Pow(1f - 0.001f * strength, Mathf.RoundToInt(delta * 1000f)));
+		// The kit's spring: a lerp by Strength/1000 for each millisecond.
+		Vector3 after = before + (target - before) * (1f - Mathf.Pow(1f - 0.001f * Strength, Mathf.RoundToInt(delta * 1000f)));
 		if ((after - target).sqrMagnitude < 0.01f)
 		{
 			after = target;

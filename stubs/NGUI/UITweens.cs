@@ -1,5 +1,4 @@
 // Stand-in for the NGUI kit's tweens (UITweener, TweenAlpha, TweenScale) and its RealTime clock.
-using System.Collections.Generic;
 using UnityEngine;
 
 // Time that runs on while the game is paused (timeScale 0).
@@ -9,67 +8,35 @@ public static class RealTime
 	public static float deltaTime { get { return Time.unscaledDeltaTime; } }
 }
 
-// Plays its value from 'from' to 'to' over duration seconds (after delay), once, looping or
-// ping-ponging; a tween played once switches itself off at the end and calls onFinished.
+// Plays its value from 'from' to 'to' over duration seconds of real time, once, then switches itself off.
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
-
-	public Style style = Style.Once;
-	public float delay, duration = 1f;
-	public bool ignoreTimeScale = true;
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
-
-	bool _started;
-	float _startTime, _factor, _direction = 1f;
+	float _duration, _factor;
 
 	protected abstract void OnUpdate(float factor);
 
 	void Update()
 	{
-		float time = ignoreTimeScale ? RealTime.time : Time.time;
-		if (!_started)
-		{
-			_started = true;
-			_startTime = time + delay;
-		}
-		if (time < _startTime) return;
-		float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
-		_factor += (duration > 0f ? 1f / duration : 1000f) * _direction * delta;
-		if (style == Style.Loop && _factor > 1f)
-			_factor -= Mathf.FloorToInt(_factor);
-		else if (style == Style.PingPong && (_factor > 1f || _factor < 0f))
-		{
-			_factor = _factor > 1f ? 1f - (_factor - Mathf.FloorToInt(_factor)) : -_factor - Mathf.FloorToInt(-_factor);
-			_direction = -_direction;
-		}
-		if (style == Style.Once && (duration == 0f || _factor > 1f || _factor < 0f))
-		{
-			OnUpdate(Mathf.Clamp01(_factor));
-			enabled = false;
-			EventDelegate.Execute(onFinished);
-		}
-		else OnUpdate(_factor);
+		_factor += (_duration > 0f ? 1f / _duration : 1000f) * RealTime.deltaTime;
+		OnUpdate(Mathf.Clamp01(_factor));
+		if (_duration == 0f || _factor > 1f) enabled = false;
 	}
 
-	// Readies the object's tween of type T (adding one if it has none) to play once from the start.
-	public static T Begin<T>(GameObject go, float duration) where T : UITweener
+	// Readies the object's tween of type T (adding one if it has none) to play from the start; one of
+	// no duration shows its end at once and stops.
+	protected static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
-		comp._started = false;
 		comp._factor = 0f;
-		comp._direction = 1f;
-		comp.duration = duration;
-		comp.style = Style.Once;
+		comp._duration = duration;
 		comp.enabled = true;
 		return comp;
 	}
 
-	// A tween of no duration shows its end at once and stops.
 	protected void FinishIfInstant()
 	{
-		if (duration > 0f) return;
+		if (_duration > 0f) return;
 		OnUpdate(1f);
 		enabled = false;
 	}
@@ -78,7 +45,7 @@ public abstract class UITweener : MonoBehaviour
 // Fades the object's widget or panel (else the first one below it).
 public class TweenAlpha : UITweener
 {
-	public float from = 1f, to = 1f;
+	float _from = 1f, _to = 1f;
 
 	UIRect target
 	{
@@ -90,19 +57,19 @@ public class TweenAlpha : UITweener
 		}
 	}
 
-	public float value
+	float value
 	{
 		get { UIRect r = target; return r != null ? r.alpha : 1f; }
 		set { UIRect r = target; if (r != null) r.alpha = value; }
 	}
 
-	protected override void OnUpdate(float factor) { value = Mathf.Lerp(from, to, factor); }
+	protected override void OnUpdate(float factor) { value = Mathf.Lerp(_from, _to, factor); }
 
 	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
 	{
 		TweenAlpha comp = Begin<TweenAlpha>(go, duration);
-		comp.from = comp.value;
-		comp.to = alpha;
+		comp._from = comp.value;
+		comp._to = alpha;
 		comp.FinishIfInstant();
 		return comp;
 	}
@@ -110,17 +77,15 @@ public class TweenAlpha : UITweener
 
 public class TweenScale : UITweener
 {
-	public Vector3 from = Vector3.one, to = Vector3.one;
+	Vector3 _from = Vector3.one, _to = Vector3.one;
 
-	public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
-
-	protected override void OnUpdate(float factor) { value = from + (to - from) * factor; }
+	protected override void OnUpdate(float factor) { transform.localScale = _from + (_to - _from) * factor; }
 
 	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
 	{
 		TweenScale comp = Begin<TweenScale>(go, duration);
-		comp.from = comp.value;
-		comp.to = scale;
+		comp._from = go.transform.localScale;
+		comp._to = scale;
 		comp.FinishIfInstant();
 		return comp;
 	}

@@ -46,12 +46,8 @@ namespace UnityEngine
 	{
 		public float length = 1f;
 	}
-	public class Shader : Object
-	{
-	}
 	public class Material : Object
 	{
-		public Shader shader = new Shader();
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
@@ -60,7 +56,7 @@ namespace UnityEngine
 		public Material() { }
 		public Material(Material source)
 		{
-			name = source.name; shader = source.shader; color = source.color; mainTexture = source.mainTexture;
+			name = source.name; color = source.color; mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset; renderQueue = source.renderQueue;
 			foreach (KeyValuePair<string, object> p in source._properties) _properties[p.Key] = p.Value;
 		}
@@ -119,7 +115,7 @@ namespace UnityEngine
 	{
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = Color.black;
-		public float fieldOfView = 60f, depth;
+		public float fieldOfView = 60f;
 		// The main camera is the first enabled camera tagged MainCamera.
 		public static Camera main
 		{
@@ -138,7 +134,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1f, drag;
+		public float mass = 1f;
 		public bool isKinematic, useGravity = true;
 		public RigidbodyConstraints constraints;
 		public RigidbodyInterpolation interpolation;
@@ -173,19 +169,16 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 	}
 	public class Collision
 	{
 		public readonly Collider collider;
 		public readonly ContactPoint[] contacts;
-		public Vector3 relativeVelocity;
 		internal Collision(Collider other, Vector3 self, Vector3 otherPosition)
 		{
 			collider = other;
-			contacts = new[] { new ContactPoint { point = (self + otherPosition) * 0.5f, normal = (self - otherPosition).normalized } };
-			Rigidbody r = other == null ? null : other.attachedRigidbody;
-			if (r != null) relativeVelocity = r.velocity;
+			contacts = new[] { new ContactPoint { point = (self + otherPosition) * 0.5f } };
 		}
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }

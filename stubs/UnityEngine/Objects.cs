@@ -224,19 +224,22 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
-		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
-		public void SetParent(Transform p, bool worldPositionStays)
+		// A new parent keeps the world position and rotation, as the engine's does.
+		public Transform parent
 		{
-			Vector3 pos = position; Quaternion rot = rotation;
-			bool wasActive = _gameObject.activeInHierarchy;
-			if (_parent != null) _parent._children.Remove(this);
-			else Engine.RemoveRoot(_gameObject);
-			_parent = p;
-			if (p != null) { p._children.Add(this); _gameObject._inScene = p._gameObject._inScene; }
-			else if (_gameObject._inScene) Engine.AddRoot(_gameObject);
-			if (worldPositionStays) { position = pos; rotation = rot; }
-			if (wasActive != _gameObject.activeInHierarchy) Engine.HierarchyActiveChanged(_gameObject, !wasActive);
+			get { return _parent; }
+			set
+			{
+				Vector3 pos = position; Quaternion rot = rotation;
+				bool wasActive = _gameObject.activeInHierarchy;
+				if (_parent != null) _parent._children.Remove(this);
+				else Engine.RemoveRoot(_gameObject);
+				_parent = value;
+				if (value != null) { value._children.Add(this); _gameObject._inScene = value._gameObject._inScene; }
+				else if (_gameObject._inScene) Engine.AddRoot(_gameObject);
+				position = pos; rotation = rot;
+				if (wasActive != _gameObject.activeInHierarchy) Engine.HierarchyActiveChanged(_gameObject, !wasActive);
+			}
 		}
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return _children.Count; } }

@@ -21,15 +21,13 @@ namespace UnityEngine
 		public static float unscaledTime { get; private set; }
 		// The frames are played, not waited for: real time is the frames' time.
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static int frameCount { get; private set; }
 		internal static void Advance()
 		{
-			frameCount++;
 			deltaTime = Engine.FrameTime * _timeScale;
 			time += deltaTime;
 			unscaledTime += Engine.FrameTime;
 		}
-		internal static void Reset() { _timeScale = 1f; deltaTime = 0; time = 0; unscaledTime = 0; frameCount = 0; }
+		internal static void Reset() { _timeScale = 1f; deltaTime = 0; time = 0; unscaledTime = 0; }
 	}
 
 	public static class Application
