@@ -101,7 +101,7 @@ public static class SceneTable
 	}
 
 	// What the prefab files (not shipped) hold that the code relies on: the bikes' tag, the object type
-	// of the pickups and obstacles that the code places, the vehicles' dodge zone, the item bubble
+	// of the pickups, obstacles and hazards that the code places, the vehicles' dodge zone, the item bubble
 	// tiles, Halloween's ghost bombers, the object tiles' random spot, the result screen's stage select
 	// previews, the lava track's floor and the tutorial tile's course markers, jumping board, dodge zone
 	// and obstacle.
@@ -139,6 +139,14 @@ public static class SceneTable
 		Vehicle("Prefab/Object/RailroadTheme/ExpressTrainHead", ObjectManager.ObjectType.RailwayExpressTrain);
 		Vehicle("Prefab/Object/RailroadTheme/ExpressTrainBody", ObjectManager.ObjectType.RailwayExpressTrain);
 		Vehicle("Prefab/Object/SnowVilleTheme/SnowplowCar", ObjectManager.ObjectType.SnowplowCar);
+		// Hazards the code places itself: the lava tunnel's geysers, Halloween's caskets, Challenge Road's
+		// chasing cops and SWAT cars (the two bodies that SWATController drives).
+		Typed("Prefab/Object/LavaTrackTheme/LavaCrater", ObjectManager.ObjectType.LavaGeyser, true);
+		Typed("Prefab/Object/GraveyardTheme/CatacombCasket", ObjectManager.ObjectType.CatacombCasket, false);
+		Typed("Prefab/Object/ChallengeRoadTheme/ChasingCop", ObjectManager.ObjectType.ChallengeRoadCop, false);
+		GameObject swat = Prefab("Prefab/Object/ChallengeRoadTheme/SwatCar");
+		foreach (string car in new[] { "BigSWAT", "SmallSWAT" })
+			Typed(swat.transform.Find(car).gameObject, ObjectManager.ObjectType.ChallengeRoadSwat, false);
 		Prefab("Prefab/UI/StageSelectUIAnchor").AddComponent<StageSelectUIController>()._stageShortCutTexture = Textures(3 * Constants._stageCount);
 		// The lava track: each piece the code lays as track is floor (a lane 3.2 wide, a piece 20 long);
 		// a collapsed piece spans the two lanes beside the whole one.

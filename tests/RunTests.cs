@@ -179,10 +179,18 @@ public class RunTests
 		Assert.Equal("Stage 2", Play.Label("UI Root/Panel/UIAnchor/CinematicUIAnchor/StageLabel"));
 		for (int i = 0; i < 4; i++) NextStage();
 		Assert.Equal(BackgroundManager.BackgroundTheme.HalloweenFestival, Theme);
-		// Challenge Road's falling trailers are built on entering it.
+		// Challenge Road's falling trailers are built on entering it; its chasing cop (40 HP) and SWAT
+		// car (100 HP) come and are solid.
 		NextStage();
 		Assert.Equal(BackgroundManager.BackgroundTheme.ChallengeRoad, Theme);
-		Play.Run("wait 1");
+		Play.Until(() => Active("ChasingCop(Clone)"), 15);
+		Play.Run("contact Player/Bike | ChasingCop(Clone)");
+		Assert.Equal(60, Player.GetPlayerHp());
+		Play.Run("wait 1.6");
+		string[] swat = { "BigSWAT", "SmallSWAT" };
+		Play.Until(() => Array.Exists(swat, Active), 20);
+		Play.Run("contact Player/Bike | " + Array.Find(swat, Active));
+		Assert.Equal(0, Player.GetPlayerHp());
 		Assert.Empty(Engine.Exceptions);
 	}
 
