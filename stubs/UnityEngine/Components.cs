@@ -13,7 +13,6 @@ namespace UnityEngine
 	public enum LightType { Spot, Directional, Point }
 	public enum LightShadows { None, Hard }
 	public enum RigidbodyInterpolation { None, Interpolate }
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
 	[Flags]
 	public enum RigidbodyConstraints
 	{
@@ -139,17 +138,9 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints;
 		public RigidbodyInterpolation interpolation;
 		// No simulation: a force only changes the velocity that the game reads back.
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force) { if (!isKinematic) velocity += force * (Engine.FrameTime / mass); }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (isKinematic) return;
-			float dt = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1f;
-			float m = mode == ForceMode.Force || mode == ForceMode.Impulse ? mass : 1f;
-			velocity += force * (dt / m);
-		}
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
 	}
 
 	public class HingeJoint : Component { }

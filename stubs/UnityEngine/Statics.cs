@@ -16,18 +16,16 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-		public static float fixedDeltaTime = Engine.FrameTime;
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
 		// The frames are played, not waited for: real time is the frames' time.
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		public static float realtimeSinceStartup { get; private set; }
 		internal static void Advance()
 		{
 			deltaTime = Engine.FrameTime * _timeScale;
 			time += deltaTime;
-			unscaledTime += Engine.FrameTime;
+			realtimeSinceStartup += Engine.FrameTime;
 		}
-		internal static void Reset() { _timeScale = 1f; deltaTime = 0; time = 0; unscaledTime = 0; }
+		internal static void Reset() { _timeScale = 1f; deltaTime = 0; time = 0; realtimeSinceStartup = 0; }
 	}
 
 	public static class Application
