@@ -82,7 +82,7 @@ public class ChallengeRoadTraillerController : MonoBehaviour
 		_frontSparkParticle[0]	= Util.SearchHierarchyForNode(_traillerObject[0].transform, "FrontSpark").particleSystem;
 		_frontSparkParticle[1]	= Util.SearchHierarchyForNode(_traillerObject[1].transform, "FrontSpark").particleSystem;
 		_rearSparkParticle[0]	= Util.SearchHierarchyForNode(_traillerObject[0].transform, "RearSpark").particleSystem;
-		_rearSparkParticle[1]	= Util.SearchHierarchyForNode(_traillerObject[0].transform, "RearSpark").particleSystem;
+		_rearSparkParticle[1]	= Util.SearchHierarchyForNode(_traillerObject[1].transform, "RearSpark").particleSystem;
 	}
 	
 	void Start()
