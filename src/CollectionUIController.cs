@@ -22,18 +22,27 @@ public class CollectionUIController : MonoBehaviour
     /// </summary>
     private CollectionItemController.CollectionItemType[] _collectionItemType = new CollectionItemController.CollectionItemType[5];
     /// <summary>
-    /// Shared by every running fly-in, so a second pickup before the first finishes its tween
-    /// retargets the first one's slot too.
+    /// Slot of the latest pickup; each fly-in keeps its own slot in _flightState and loads it here
+    /// at every step.
     /// </summary>
     private int _getSlotIndex = 0;
 
     /// <summary>
-    /// Shared across all recursive steps of CollectionItemTweenCoroutine; reset to 0 only in
-    /// CollectionItemTweenStart.
+    /// Working copy for the fly-in being stepped; loaded from its entry in _flightState at each
+    /// step of CollectionItemTweenCoroutine.
     /// </summary>
     private float _tweenTime = 0;
     private Vector3 _startPos;
     private Vector3 _endPos;
+
+    private class FlightState
+    {
+        public Vector3 startPos;
+        public Vector3 endPos;
+        public float tweenTime;
+        public int slotIndex;
+    }
+    private Dictionary<GameObject, FlightState> _flightState = new Dictionary<GameObject, FlightState>();
     
     public static CollectionUIController GetSharedInstance()
     {
@@ -225,6 +234,7 @@ public class CollectionUIController : MonoBehaviour
         // Copies the slot's item so the fly-in looks like it; the original stays in the slot and
         // is lit up when the copy arrives.
         GameObject tmpCollectionObject = ( GameObject )Instantiate( _slotSprite[_getSlotIndex].transform.Find( "CollectionItemObject" ).gameObject );
+        _flightState[tmpCollectionObject] = new FlightState { slotIndex = _getSlotIndex };
         tmpCollectionObject.transform.parent = transform;
         tmpCollectionObject.renderer.material.color = Color.white;
         tmpCollectionObject.animation.Play( "Coll_Anim_" + _collectionItemType[_getSlotIndex].ToString() );
@@ -275,10 +285,11 @@ public class CollectionUIController : MonoBehaviour
         TweenManager.GetSharedInstance().PositionEaseStop( collItem );
         TweenManager.GetSharedInstance().ScaleEaseStop( collItem );
 
-        _startPos = collItem.transform.position;
-        _endPos = _slotSprite[_getSlotIndex].transform.position;
+        FlightState state = _flightState[collItem];
+        state.startPos = collItem.transform.position;
+        state.endPos = _slotSprite[state.slotIndex].transform.position;
 
-        _tweenTime = 0;
+        state.tweenTime = 0;
 
         StartCoroutine( CollectionItemTweenCoroutine(collItem, isComplete) );
     }
@@ -290,6 +301,11 @@ public class CollectionUIController : MonoBehaviour
     /// </summary>
     IEnumerator CollectionItemTweenCoroutine( GameObject collItem, bool isComplete )
     {
+        FlightState state = _flightState[collItem];
+        _startPos = state.startPos;
+        _endPos = state.endPos;
+        _tweenTime = state.tweenTime;
+        _getSlotIndex = state.slotIndex;
         // While the game is paused, checks again every 0.1 s real time instead of advancing, since
         // deltaTime stays near zero.
         if( Time.timeScale < 0.01f )
@@ -306,7 +322,7 @@ public class CollectionUIController : MonoBehaviour
             collItem.transform.position = new Vector3( posX, posY, _startPos.z );
             collItem.transform.localScale = Vector3.one * scale;
 
-            _tweenTime += Time.deltaTime;
+            state.tweenTime += Time.deltaTime;
             yield return null;
             StartCoroutine( CollectionItemTweenCoroutine( collItem, isComplete ) );
         }
@@ -318,7 +334,7 @@ public class CollectionUIController : MonoBehaviour
             collItem.transform.position = new Vector3( posX, posY, _startPos.z );
             collItem.transform.localScale = Vector3.one * scale;
 
-            _tweenTime += Time.deltaTime;
+            state.tweenTime += Time.deltaTime;
             yield return null;
             StartCoroutine( CollectionItemTweenCoroutine( collItem, isComplete ) );
         }
@@ -327,6 +343,7 @@ public class CollectionUIController : MonoBehaviour
             // The copy is only queued for destruction, which lands at frame end, so its effect
             // child can still be found and moved off it below.
             Destroy( collItem );
+            _flightState.Remove( collItem );
             Transform collItemTransform = _slotSprite[_getSlotIndex].transform.Find( "CollectionItemObject" );
             string aniName = "Coll_Anim_" + _collectionItemType[_getSlotIndex].ToString();
             collItemTransform.animation[aniName].speed = 1;
