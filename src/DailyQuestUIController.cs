@@ -413,10 +413,14 @@ public class DailyQuestUIController : MonoBehaviour
 			transform.localPosition = Vector3.zero;
 			gameObject.SetActive(true);
 			
-			// Takes the reward card back from the grid in case an earlier intro was cut short
-			// while the card was parented there.
+			// Takes the reward card back from the grid and turns the cards' taps back on, in case
+			// an earlier intro was cut short while the card was parented there or the taps were off.
 			_rewardCard.transform.parent = transform;
 			_questCard[29].SetActive(true);
+			for(int i = 0; i < _questCard.Length; i++)
+			{
+				_questCard[i].collider.enabled = true;
+			}
 			_scrollView.gameObject.SetActive(false);
 			
 			StartCoroutine(DailyQuestUIAction());
