@@ -19,7 +19,12 @@ public class LavaTrackRoadManager : MonoBehaviour
 	/// Marks the lane that stays whole in the next break track tile. 0 is the left lane, 1 the
 	/// center, 2 the right.
 	/// </summary>
-	private int _normalTrackIndex = UnityEngine.Random.Range(0, 3);
+	private int _normalTrackIndex = 0;
+
+	private void Awake()
+	{
+		this._normalTrackIndex = UnityEngine.Random.Range(0, 3);
+	}
 
 	public static LavaTrackRoadManager GetSharedInstance()
 	{
@@ -394,7 +399,7 @@ public class LavaTrackRoadManager : MonoBehaviour
 						go = (GameObject)MonoBehaviour.Instantiate(Resources.Load("Prefab/Background/Road/LavaTheme/ANB_LavaTrackLeft0"));
 						
 						//track coin
-						GameObject coinGo = (GameObject)MonoBehaviour.Instantiate(Resources.Load("Prefab/ObjectTile/Lava/LavaTrackCoinLeft"));
+						GameObject coinGo = (GameObject)MonoBehaviour.Instantiate(Resources.Load("Prefab/Background/ObjectTile/Lava/LavaTrackCoinLeft"));
 						coinGo.transform.parent = go.transform;
 						coinGo.transform.localPosition = Vector3.zero;
 
@@ -443,7 +448,7 @@ public class LavaTrackRoadManager : MonoBehaviour
 						go = (GameObject)MonoBehaviour.Instantiate(Resources.Load("Prefab/Background/Road/LavaTheme/ANB_LavaTrackLeft0"));
 						
 						//track coin
-						GameObject coinGo = (GameObject)MonoBehaviour.Instantiate(Resources.Load("Prefab/Background/Road/LavaTheme/LavaTrackCoinLeft"));
+						GameObject coinGo = (GameObject)MonoBehaviour.Instantiate(Resources.Load("Prefab/Background/ObjectTile/Lava/LavaTrackCoinLeft"));
 						coinGo.transform.parent = go.transform;
 						coinGo.transform.localPosition = Vector3.zero;
 
@@ -454,7 +459,7 @@ public class LavaTrackRoadManager : MonoBehaviour
 						go = (GameObject)MonoBehaviour.Instantiate(Resources.Load("Prefab/Background/Road/LavaTheme/ANB_LavaTrackStraight"));
 						
 						//track coin
-						GameObject coinGo = (GameObject)MonoBehaviour.Instantiate(Resources.Load("Prefab/Background/Road/LavaTheme/LavaTrackCoinStraight"));
+						GameObject coinGo = (GameObject)MonoBehaviour.Instantiate(Resources.Load("Prefab/Background/ObjectTile/Lava/LavaTrackCoinStraight"));
 						coinGo.transform.parent = go.transform;
 						coinGo.transform.localPosition = Vector3.zero;
 
