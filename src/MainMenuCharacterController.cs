@@ -57,6 +57,8 @@ public class MainMenuCharacterController : MonoBehaviour
 	
 	void Awake()
 	{
+		_sharedInstance = this;
+		
 		// Runs before the camera is parented, so the bike and rider exist when Start collects
 		// their materials.
 		SetBikeObject(GameDataManager.GetSelectedBikeIndex());
