@@ -23,6 +23,7 @@ public class MainMenuUIBackgroundController : MonoBehaviour {
 	private GameObject 								_roadSideAnchor						= null;
 	private List<GameObject>						_activeRoadSideTileList				= new List<GameObject>();
 	private List<Material>							_sharedMaterialList					= new List<Material>();
+	private static HashSet<Mesh>					_enlargedMeshSet					= new HashSet<Mesh>();
 
 	private float									_bgmDelay							= 0.0f;
 
@@ -440,7 +441,8 @@ public class MainMenuUIBackgroundController : MonoBehaviour {
 					// Enlarges the shared mesh bounds 500 times so the props are not culled after
 					// the shader bends the scenery away from its real position. The change is on
 					// the shared mesh, so it affects every object using that mesh.
-					mf.sharedMesh.bounds					= new Bounds(mf.sharedMesh.bounds.center, mf.sharedMesh.bounds.size * 500);
+					if(_enlargedMeshSet.Add(mf.sharedMesh))
+						mf.sharedMesh.bounds				= new Bounds(mf.sharedMesh.bounds.center, mf.sharedMesh.bounds.size * 500);
 				}
 				
 				_activeRoadSideTileList.Add(roadSide);	
@@ -484,7 +486,8 @@ public class MainMenuUIBackgroundController : MonoBehaviour {
 				MeshFilter[] roadProps						= roadSide.GetComponentsInChildren<MeshFilter>();
 				foreach(MeshFilter mf in roadProps)
 				{
-					mf.sharedMesh.bounds					= new Bounds(mf.sharedMesh.bounds.center, mf.sharedMesh.bounds.size * 500);
+					if(_enlargedMeshSet.Add(mf.sharedMesh))
+						mf.sharedMesh.bounds				= new Bounds(mf.sharedMesh.bounds.center, mf.sharedMesh.bounds.size * 500);
 				}
 				
 				_activeRoadSideTileList.Add(roadSide);
@@ -541,7 +544,8 @@ public class MainMenuUIBackgroundController : MonoBehaviour {
 				MeshFilter[] roadProps						= roadSide.GetComponentsInChildren<MeshFilter>();
 				foreach(MeshFilter mf in roadProps)
 				{
-					mf.sharedMesh.bounds					= new Bounds(mf.sharedMesh.bounds.center, mf.sharedMesh.bounds.size * 500);
+					if(_enlargedMeshSet.Add(mf.sharedMesh))
+						mf.sharedMesh.bounds				= new Bounds(mf.sharedMesh.bounds.center, mf.sharedMesh.bounds.size * 500);
 				}
 				
 				_activeRoadSideTileList.Add(roadSide);
@@ -583,7 +587,8 @@ public class MainMenuUIBackgroundController : MonoBehaviour {
 				MeshFilter[] roadProps						= roadSide.GetComponentsInChildren<MeshFilter>();
 				foreach(MeshFilter mf in roadProps)
 				{
-					mf.sharedMesh.bounds					= new Bounds(mf.sharedMesh.bounds.center, mf.sharedMesh.bounds.size * 500);
+					if(_enlargedMeshSet.Add(mf.sharedMesh))
+						mf.sharedMesh.bounds				= new Bounds(mf.sharedMesh.bounds.center, mf.sharedMesh.bounds.size * 500);
 				}
 				
 				_activeRoadSideTileList.Add(roadSide);
@@ -625,7 +630,8 @@ public class MainMenuUIBackgroundController : MonoBehaviour {
 				MeshFilter[] roadProps						= roadSide.GetComponentsInChildren<MeshFilter>();
 				foreach(MeshFilter mf in roadProps)
 				{
-					mf.sharedMesh.bounds					= new Bounds(mf.sharedMesh.bounds.center, mf.sharedMesh.bounds.size * 500);
+					if(_enlargedMeshSet.Add(mf.sharedMesh))
+						mf.sharedMesh.bounds				= new Bounds(mf.sharedMesh.bounds.center, mf.sharedMesh.bounds.size * 500);
 				}
 				
 				_activeRoadSideTileList.Add(roadSide);
