@@ -83,8 +83,7 @@ public class PauseUIController : MonoBehaviour {
 	{
 		AudioManager.GetSharedInstance().PlayAudioSource("ButtonSound");
 		
-		// The back button handler is removed only on this path; closing through SetOnOff(false) or
-		// the back button leaves it registered.
+		// CloseUI also removes the back button handler, on every closing path.
 		BackButtonEventManager.GetSharedInstance().RemoveEventHandler(new EventHandler(CloseUI));
 		CloseUI(null);
 	}
@@ -164,7 +163,7 @@ public class PauseUIController : MonoBehaviour {
 			
 			AudioManager.GetSharedInstance().PauseBGM();
 			
-			// Each pause adds a handler; only the resume button removes it.
+			// Each pause adds a handler; CloseUI removes it.
 			BackButtonEventManager.GetSharedInstance().AddEventHandler(new EventHandler(CloseUI));
 		}
 		else
@@ -180,6 +179,7 @@ public class PauseUIController : MonoBehaviour {
 	{
 		_isPause = false;
 		_uiAnchor.SetActive(false);
+		BackButtonEventManager.GetSharedInstance().RemoveEventHandler(new EventHandler(CloseUI));
 
 		StartCoroutine("ResumeGame");
 	}
