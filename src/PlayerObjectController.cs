@@ -431,11 +431,11 @@ public class PlayerObjectController : MonoBehaviour
 		// nodes.
 		if(bikeIndex == 5)	// 점프 제트 바이크
 		{
-			_frontBoostEffect 	= Util.SearchHierarchyForNode(transform, "LeftBoostEffect").GetComponent<ParticleSystem>();
-			_rearBoostEffect 	= Util.SearchHierarchyForNode(transform, "RightBoostEffect").GetComponent<ParticleSystem>();
+			_frontBoostEffect 	= Util.SearchHierarchyForNode(_bikeTransform, "LeftBoostEffect").GetComponent<ParticleSystem>();
+			_rearBoostEffect 	= Util.SearchHierarchyForNode(_bikeTransform, "RightBoostEffect").GetComponent<ParticleSystem>();
 
-			_frontJetEffect 	= Util.SearchHierarchyForNode(transform, "LeftJetEffect").GetComponent<ParticleSystem>();
-			_rearJetEffect 		= Util.SearchHierarchyForNode(transform, "RightJetEffect").GetComponent<ParticleSystem>();
+			_frontJetEffect 	= Util.SearchHierarchyForNode(_bikeTransform, "LeftJetEffect").GetComponent<ParticleSystem>();
+			_rearJetEffect 		= Util.SearchHierarchyForNode(_bikeTransform, "RightJetEffect").GetComponent<ParticleSystem>();
 			
 			_frontJetEffect.Play();
 			_rearJetEffect.Play();
@@ -448,8 +448,8 @@ public class PlayerObjectController : MonoBehaviour
 		else
 		{
 			// 좌우 부스터 이펙트에 캐릭터 주변 이펙트(애프턴 이펙트)만 킨 것과 같다.
-			_frontBoostEffect 	= Util.SearchHierarchyForNode(transform, "FrontBoostEffect").GetComponent<ParticleSystem>();
-			_rearBoostEffect 	= Util.SearchHierarchyForNode(transform, "RearBoostEffect").GetComponent<ParticleSystem>();
+			_frontBoostEffect 	= Util.SearchHierarchyForNode(_bikeTransform, "FrontBoostEffect").GetComponent<ParticleSystem>();
+			_rearBoostEffect 	= Util.SearchHierarchyForNode(_bikeTransform, "RearBoostEffect").GetComponent<ParticleSystem>();
 		}
 
 		_runColliderNode 		= _bikeTransform.Find("Parent_Bone/Parent_Point/Body_Bone/RunColliderNode").gameObject;
