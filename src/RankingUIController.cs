@@ -256,12 +256,12 @@ public class RankingUIController : MonoBehaviour
 		}
 		
 		// Hides "my rank" when the player is unranked, so no 0 is shown.
-		if(rank == 0)
+		if(type == _rankTabType && rank == 0)
 		{
 			_rankTextLabel.enabled = false;
 			_rankLabel.enabled = false;
 		}
-		else
+		else if(type == _rankTabType)
 		{
 			_rankTextLabel.enabled = true;
 			_rankLabel.enabled = true;
