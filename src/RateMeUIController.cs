@@ -92,7 +92,9 @@ public class RateMeUIController : MonoBehaviour {
 
 		GameDataManager.SetRatingCount(GameDataManager.GetRatingCount() + 1);
 
-		SetOnOff(false);
+		transform.localPosition = new Vector3(5000f, 0f, 0f);
+		gameObject.SetActive(false);
+		BackButtonEventManager.GetSharedInstance().RemoveEventHandler(new EventHandler(CloseUI));
 
 		#if UNITY_ANDROID
 		if (PlugInManager.GetInstance().GetAndroidPackageName() == "com.Briverio.RushStarN") {
