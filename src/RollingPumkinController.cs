@@ -29,8 +29,8 @@ public class RollingPumkinController : MonoBehaviour {
 	
 	void FixedUpdate () {
 		if (_isOn == false) {
-			// _isOn is never set here, so force is applied every physics step while the pumpkin
-			// stays in range.
+			// _isOn is set once force is applied, so the pumpkin is pushed a single time when it
+			// comes in range.
 			if (transform.position.z < _playerTransform.position.z + (_playerVelocity *2f)) {
 				
 				rigidbody.isKinematic = false;
@@ -44,6 +44,7 @@ public class RollingPumkinController : MonoBehaviour {
 				}
 				
 				rigidbody.AddForce(new Vector3(leftValue, 0f, 0f));
+				_isOn = true;
 			}
 		}
 	}
