@@ -92,12 +92,13 @@ public class StageCollectionUIController : MonoBehaviour {
 	void SetCollectionItem( int stageIndex, bool isSelected )
 	{
 		// On the last stage, the shown unlock index drops by one unless the last bike is Master.
-		// The field itself is decremented, so this takes effect once and lasts for later calls.
+		// A local copy is lowered, so the stored field keeps its value for later calls.
+		int shownUnlockIndex = _stageUnlockIndex;
 		if( _stageUnlockIndex == Constants._stageCount-1 )
 		{
 			if( GameDataManager.GetBikeUnlockState(Constants._bikeCount-1) != ShopUIController.BikeUnlockState.Master )
 			{
-				_stageUnlockIndex--;
+				shownUnlockIndex--;
 			}
 		}
 		
@@ -109,10 +110,10 @@ public class StageCollectionUIController : MonoBehaviour {
 		
 		stageShortCut.spriteName = "img_coll_stage_" + (stageIndex+1);
 		// Stages past the unlock index are drawn at half alpha with the lock sprite shown.
-		stageShortCut.alpha = stageIndex > _stageUnlockIndex ? 0.5f : 1.0f;
+		stageShortCut.alpha = stageIndex > shownUnlockIndex ? 0.5f : 1.0f;
 		
 		LocalizationManager.GetSharedInstance().SetStageNameLabelLocalization( stageIndex, ref stageNameLabel );
-		lockSprite.enabled = stageIndex > _stageUnlockIndex ? true : false;
+		lockSprite.enabled = stageIndex > shownUnlockIndex ? true : false;
 		
 		_collectionItem[stageIndex].GetComponent<UIButton>().normalSprite = ( !isSelected ? "img_coll_itemlist_bg" : "img_coll_itemlist_bg_selected" );
 		
