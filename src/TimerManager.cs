@@ -127,9 +127,14 @@ public class TimerManager : MonoBehaviour {
 	{
 		//for문 돌면서 tick count over인경우 delegate 호출
 		//repeat count over인경우 key값을 list에 추가
-		foreach(string key in _timerList.Keys)
+		foreach(string key in new List<string>(_timerList.Keys))
 		{
-			Timer timer = _timerList[key];
+			Timer timer;
+			if(!_timerList.TryGetValue(key, out timer))
+			{
+				//removed by a handler during this frame
+				continue;
+			}
 			
 			if(timer._isPause)
 			{
