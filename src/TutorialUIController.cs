@@ -301,6 +301,11 @@ public class TutorialUIController :MonoBehaviour
 			TweenAlpha.Begin(_blackoutSprite.gameObject, 1.0f, 1.0f);
 			_isCrashObstacle = true;
 			yield return	new WaitForSeconds(1.0f);
+			if (_tutorialPhase == TutorialPhase.TutorialEnd)
+			{
+				_blackoutSprite.enabled = false;
+				yield break;
+			}
 			// Phase is set before the player is moved so Update already runs the MoveLeft fade
 			// while the screen is black.
 			SetPhase(TutorialPhase.MoveLeft);
@@ -330,6 +335,11 @@ public class TutorialUIController :MonoBehaviour
 			TweenAlpha.Begin(_blackoutSprite.gameObject, 1.0f, 1.0f);
 			_isCrashTruck = true;
 			yield return	new WaitForSeconds(1.0f);
+			if (_tutorialPhase == TutorialPhase.TutorialEnd)
+			{
+				_blackoutSprite.enabled = false;
+				yield break;
+			}
 			// The truck retry goes back to AutoEvade, not to the prompt, replaying the scripted
 			// move to the right.
 			SetPhase(TutorialPhase.AutoEvade);
@@ -570,6 +580,10 @@ public class TutorialUIController :MonoBehaviour
 		{
 			duration += RealTime.deltaTime;
 			yield	return	null;
+		}
+		if (_tutorialPhase == TutorialPhase.TutorialEnd)
+		{
+			yield break;
 		}
 		_leftMoveButton.isEnabled = true;
 		_rightMoveButton.isEnabled = true;
