@@ -12,7 +12,7 @@ public class JungleCowManager : MonoBehaviour {
     /// <summary>
     /// Last lane used, so consecutive stones go through Util.RandomCount with the previous lane.
     /// </summary>
-    private int _oldIndex = Random.Range(0, 3);
+    private int _oldIndex;
     private Transform _playerTransform;
     private float _playerVelocity;
     private List<GameObject> _cowList = new List<GameObject>();
@@ -27,6 +27,7 @@ public class JungleCowManager : MonoBehaviour {
     }
     
     void Start () {
+        _oldIndex = Random.Range(0, 3);
         _playerTransform = PlayerController.GetSharedInstance().transform;
         _playerVelocity = CharacterInfoManager.GetSharedInstance()._maxVelocity;
 
