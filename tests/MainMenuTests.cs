@@ -141,6 +141,10 @@ public class MainMenuTests
 		Assert.Contains("[OpenURL] https://play.google.com/store/apps/details", log);
 		Assert.Equal(PlugInManager.GetInstance().GetBundleVersion(), GameDataManager.GetRatingVersion());
 		Assert.Null(Play.Shown("UI Root/Panel/RateMeWindowAnchor(Clone)"));
+		// Rating is no cancel: one ask is counted, and the back key no longer reaches the closed window.
+		Assert.DoesNotContain("Cancel", log);
+		Assert.Equal(1, GameDataManager.GetRatingCount());
+		Assert.DoesNotContain("Cancel", Play.Log(() => Play.Run("key escape")));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -160,6 +164,20 @@ public class MainMenuTests
 		Play.Run("click " + Card + "0/Normal/3_Today/Button");
 		Play.Until(() => Application.loadedLevelName == "ShopScene", 2);
 		Assert.Equal("ShopScene", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void QuestCardsClosedDuringTheirFirstScrollAreTappableAtTheNextOpening()
+	{
+		MainMenu(Menu);
+		Play.Run("wait 2.5");
+		Play.Run("click UI Root/BottomUIAnchor/DailyQuestButton/Button");
+		Play.Run("wait 3");
+		Play.Run("key escape");
+		Play.Run("click UI Root/BottomUIAnchor/DailyQuestButton/Button");
+		Play.Run("wait 2");
+		Assert.True(GameObject.Find("UI Root/DailyQuestUIPanel(Clone)/Scroll View/Grid/DailyQuestCard_0").collider.enabled);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -157,6 +157,33 @@ public class RunTests
 		Assert.Null(GameObject.Find(Tile + "TutorialEndEventTrigger"));
 		Assert.Equal(5000, GameDataManager.GetGold());
 		Assert.True(GameDataManager.GetIsTutorialClear());
+		// The prompt's steering, due a second later, stays off.
+		Play.Run("wait 1.2");
+		Assert.False(GameObject.Find(Tutorial + "LeftMoveButton").GetComponent<UIButton>().isEnabled);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void SkipDuringACrashBlackoutLeavesTheRiderAndTheTilesAsTheyAre()
+	{
+		Play.Start();
+		PlayScene();
+		Play.Run("contact Player | " + Tile + "WaitMoveLeftEventTrigger");
+		Play.Run("wait 1.2");
+		Play.Run("press " + Tutorial + "LeftMoveButton");
+		Play.Run("release " + Tutorial + "LeftMoveButton");
+		Play.Run("contact Player | " + Tile + "AvoidObstablesEventTrigger");
+		Play.Run("wait 1.2");
+		Play.Run("press " + Tutorial + "RightMoveButton");
+		Play.Run("release " + Tutorial + "RightMoveButton");
+		Play.Run("contact Player/Bike | " + Tile + "Obstacle");
+		Play.Run("wait 0.5");
+		Play.Run("click " + Tutorial + "Button_Skip");
+		Play.Run("wait 1");
+		// The step is not laid again, nor is the rider put back at its start on the left lane.
+		Assert.Null(GameObject.Find("ObjectManager/ObjectAnchor/ObjectTile1"));
+		Assert.NotEqual(-3f, Player.transform.position.x);
+		Assert.Equal(5000, GameDataManager.GetGold());
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -435,6 +462,7 @@ public class RunTests
 		Play.Run("wait 1.5");
 		Assert.Equal(z, Player.transform.position.z);
 		Play.Run("wait 2");
+		Console.Error.WriteLine("DBG " + z + " " + Player.transform.position + " " + string.Join(",", GameObject.Find("ObjectManager/ObjectAnchor").transform.Cast<Transform>().Select(c => c.name)));
 		Assert.True(Player.transform.position.z > z);
 
 		Play.Run("key escape");
