@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5, 6, 11 and 12: stage select, game loading, the lobby (ShopScene) and the purchases popup.
+// Stage select, game loading, the lobby (ShopScene) and the purchases popup.
 public class LobbyTests
 {
 	// The daily reward already given today (its next refresh far ahead), so the balances stay as set.

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4 and 13 to 19: the main menu and its popups (daily quests, daily reward, coupon, ranking,
+// The main menu and its popups (daily quests, daily reward, coupon, ranking,
 // sound settings, local notifications, back key).
 public class MainMenuTests
 {
@@ -18,7 +18,7 @@ public class MainMenuTests
 
 	static void Type(string code) { foreach (char c in code) Play.Run("click " + Keys + c + "_B"); }
 
-	// ---- job 4: the main menu ----
+	// ---- the main menu ----
 
 	[Fact]
 	public void QuickStartGoesToTheLobby()
@@ -148,7 +148,7 @@ public class MainMenuTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- job 13: daily quests ----
+	// ---- daily quests ----
 
 	[Fact]
 	public void DailyQuestButtonShowsTodaysCardAndItsGoButtonGoesToTheLobby()
@@ -218,7 +218,7 @@ public class MainMenuTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- job 14: daily reward ----
+	// ---- daily reward ----
 
 	[Fact]
 	public void DailyRewardPaysTheDaysRewardOncePerDayAndWrapsAfterDayFive()
@@ -243,7 +243,7 @@ public class MainMenuTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- job 15: coupon ----
+	// ---- coupon ----
 
 	[Fact]
 	public void CouponTypedOnTheKeyboardThatIsNoCodeIsInvalid()
@@ -310,7 +310,7 @@ public class MainMenuTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- job 16: ranking ----
+	// ---- ranking ----
 
 	[Fact]
 	public void PostedScoreShowsInTheWeeklyWorldAndFriendTabs()
@@ -337,7 +337,7 @@ public class MainMenuTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- job 17: sound settings ----
+	// ---- sound settings ----
 
 	[Fact]
 	public void SoundVolumesAreSetSavedAndReloaded()
@@ -362,7 +362,7 @@ public class MainMenuTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- job 18: local notifications ----
+	// ---- local notifications ----
 
 	[Fact]
 	public void DailyNotificationIsRegisteredForTomorrowNoon()
@@ -395,7 +395,7 @@ public class MainMenuTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- job 19: back key ----
+	// ---- back key ----
 
 	[Fact]
 	public void BackKeyClosesTheTopPopupOnlyThenAsksToQuit()

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 3 and 7 to 10: the tutorial run, the run, pause, revive and the result.
+// The tutorial run, the run, pause, revive and the result.
 public class RunTests
 {
 	const string Cleared = "\"IsTutorialClear\":\"i:1\",\"IsLobbyTutorialClear\":\"i:1\"";
@@ -85,7 +85,7 @@ public class RunTests
 		Play.Run("click UI Root/Panel/DailyQuestUIPanel(Clone)/OKButton");
 	}
 
-	// ---- job 3: the tutorial run ----
+	// ---- the tutorial run ----
 
 	[Fact]
 	public void TutorialStepsFollowTheCourseAndGiveTheBikeThenTheMainMenu()
@@ -187,7 +187,7 @@ public class RunTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- job 7: the run ----
+	// ---- the run ----
 
 	[Fact]
 	public void RunFromQuickStartCountsDistanceAndChangesThemeAtTheStageEnd()
@@ -367,7 +367,7 @@ public class RunTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- jobs 7 and 9: damage, crash and revive ----
+	// ---- damage, crash and revive ----
 
 	[Fact]
 	public void DodgeFillsTheGaugeContactDamageShieldsThenHpZeroCrashesAndOffersRevive()
@@ -441,7 +441,7 @@ public class RunTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- job 8: pause ----
+	// ---- pause ----
 
 	[Fact]
 	public void PauseStopsTimeResumesAfterACountdownAndGoesBackToMain()
@@ -474,7 +474,7 @@ public class RunTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- job 10: the result ----
+	// ---- the result ----
 
 	[Fact]
 	public void ResultSavesEarningsBestScoreMasteryAndTheReachedStage()

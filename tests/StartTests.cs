@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 1, 2 and 20: the start, the device language, saved data.
+// The start, the device language, saved data.
 public class StartTests
 {
 	[Fact]
