@@ -153,15 +153,15 @@ public class GameUIController : MonoBehaviour
 		this._gadgetSprite = new UISprite[4];
 		// Active gadget icons are packed from the right, starting at x 538 and stepping 56 left
 		// per slot; with gadgets 3 and 1 on, they sit at 538 and 482.
-		float num = 538f;
+		float gadgetPosX = 538f;
 		for (int i = 3; i >= 0; i--)
 		{
 			this._gadgetSprite[i] = this._gameUIAnchor.Find("TopUIAnchor/GadgetSprite" + i).GetComponent<UISprite>();
 			if (CharacterInfoManager.GetSharedInstance()._isGadgetUse[i])
 			{
 				this._gadgetSprite[i].enabled = true;
-				this._gadgetSprite[i].transform.localPosition = new Vector3(num, 96f, 0f);
-				num -= 56f;
+				this._gadgetSprite[i].transform.localPosition = new Vector3(gadgetPosX, 96f, 0f);
+				gadgetPosX -= 56f;
 			}
 			else
 			{
@@ -321,16 +321,16 @@ public class GameUIController : MonoBehaviour
 
 	public void SetMissionUI()
 	{
-		int num = (int)this._missionType;
-		LocalizationManager.GetSharedInstance().SetMissionNameLabelLocalization(num, ref this._missionNameLabel);
+		int missionIndex = (int)this._missionType;
+		LocalizationManager.GetSharedInstance().SetMissionNameLabelLocalization(missionIndex, ref this._missionNameLabel);
 		this._missionCountLeftLabel.text = string.Empty + this._missionSuccessCount;
 		this._missionCountRightLabel.text = "/" + Constants._missionClearCount[(int)this._missionType];
 		// The right count label follows the printed width of the left one plus a 3-unit gap, so
 		// "12" and "/30" read as one string.
-		float num2 = this._missionCountLeftLabel.transform.localPosition.x + this._missionCountLeftLabel.printedSize.x + 3f;
-		this._missionCountRightLabel.transform.localPosition = new Vector3(num2, 261f, 0f);
-		this._missionRewardTypeSprite.spriteName = ((!Constants._isGoldReward[num]) ? "icon_goods_cash_medium" : "img_play_icon_coin_xlarge");
-		this._missionRewardAmountLabel.text = string.Empty + Constants._reward[num];
+		float rightLabelPosX = this._missionCountLeftLabel.transform.localPosition.x + this._missionCountLeftLabel.printedSize.x + 3f;
+		this._missionCountRightLabel.transform.localPosition = new Vector3(rightLabelPosX, 261f, 0f);
+		this._missionRewardTypeSprite.spriteName = ((!Constants._isGoldReward[missionIndex]) ? "icon_goods_cash_medium" : "img_play_icon_coin_xlarge");
+		this._missionRewardAmountLabel.text = string.Empty + Constants._reward[missionIndex];
 		this._successSprite.enabled = false;
 	}
 
@@ -526,9 +526,9 @@ public class GameUIController : MonoBehaviour
 		this._interactionUIEffect.animation.Play("fx_situation_noti");
 		TweenManager.GetSharedInstance().PositionEase(this._interactionUIItem[this._nextInteractionUIIndex], TweenManager.EaseType.EaseOutQuad, new Vector3(0f, 202f, 0f), 0.3f, true, false, null, null);
 		this._interactionUIItem[this._nextInteractionUIIndex].transform.localScale = Vector3.one;
-		UILabel component = this._interactionUIItem[this._nextInteractionUIIndex].transform.Find("PositiveLabel").GetComponent<UILabel>();
-		LocalizationManager.GetSharedInstance().SetLabelLocalizationFromScript(str, ref component);
-		component.color = ((!isColor) ? Color.white : new Color(0.93333f, 0.831f, 0.008f, 1f));
+		UILabel positiveLabel = this._interactionUIItem[this._nextInteractionUIIndex].transform.Find("PositiveLabel").GetComponent<UILabel>();
+		LocalizationManager.GetSharedInstance().SetLabelLocalizationFromScript(str, ref positiveLabel);
+		positiveLabel.color = ((!isColor) ? Color.white : new Color(0.93333f, 0.831f, 0.008f, 1f));
 		this._interactionList.Add(this._interactionUIItem[this._nextInteractionUIIndex]);
 		this._interactionUIDurationList.Add(5f);
 		// Wraps at 8 to match the pool size set up in InitInteractionUI; if more than 8 notices
@@ -577,10 +577,10 @@ public class GameUIController : MonoBehaviour
 		this._interactionUIEffect.animation.Play("fx_situation_noti");
 		TweenManager.GetSharedInstance().PositionEase(this._interactionUIItem[this._nextInteractionUIIndex], TweenManager.EaseType.EaseOutQuad, new Vector3(0f, 202f, 0f), 0.3f, true, false, null, null);
 		this._interactionUIItem[this._nextInteractionUIIndex].transform.localScale = Vector3.one;
-		UILabel component = this._interactionUIItem[this._nextInteractionUIIndex].transform.Find("PositiveLabel").GetComponent<UILabel>();
-		LocalizationManager.GetSharedInstance().SetLabelLocalization(strActionLocalId, ref component);
-		component.text = component.text + " " + strValue;
-		component.color = ((!isColor) ? Color.white : new Color(0.93333f, 0.831f, 0.008f, 1f));
+		UILabel positiveLabel = this._interactionUIItem[this._nextInteractionUIIndex].transform.Find("PositiveLabel").GetComponent<UILabel>();
+		LocalizationManager.GetSharedInstance().SetLabelLocalization(strActionLocalId, ref positiveLabel);
+		positiveLabel.text = positiveLabel.text + " " + strValue;
+		positiveLabel.color = ((!isColor) ? Color.white : new Color(0.93333f, 0.831f, 0.008f, 1f));
 		this._interactionList.Add(this._interactionUIItem[this._nextInteractionUIIndex]);
 		this._interactionUIDurationList.Add(5f);
 		this._nextInteractionUIIndex++;
@@ -718,15 +718,15 @@ public class GameUIController : MonoBehaviour
 		{
 			if (isTween)
 			{
-				Vector3 convertedIMaxPosition = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, 300f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Top);
-				TweenManager.GetSharedInstance().PositionEase(this._topUIAnchor.gameObject, TweenManager.EaseType.EaseOutQuad, convertedIMaxPosition, 0.5f, true, false, null, null);
+				Vector3 topHidePos = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, 300f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Top);
+				TweenManager.GetSharedInstance().PositionEase(this._topUIAnchor.gameObject, TweenManager.EaseType.EaseOutQuad, topHidePos, 0.5f, true, false, null, null);
 				TweenManager.GetSharedInstance().PositionEase(this._leftArrowSprite.gameObject, TweenManager.EaseType.EaseOutQuad, new Vector3(-668f, 0f, 0f), 0.5f, true, false, null, null);
 				TweenManager.GetSharedInstance().PositionEase(this._rightArrowSprite.gameObject, TweenManager.EaseType.EaseOutQuad, new Vector3(668f, 0f, 0f), 0.5f, true, false, null, null);
 			}
 			else
 			{
-				Vector3 convertedIMaxPosition2 = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, 300f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Top);
-				this._topUIAnchor.localPosition = convertedIMaxPosition2;
+				Vector3 topHidePos = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, 300f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Top);
+				this._topUIAnchor.localPosition = topHidePos;
 				this._leftArrowSprite.transform.localPosition = new Vector3(-668f, 0f, 0f);
 				this._rightArrowSprite.transform.localPosition = new Vector3(668f, 0f, 0f);
 				this._gameUIAnchor.gameObject.SetActive(false);
@@ -749,15 +749,15 @@ public class GameUIController : MonoBehaviour
 			{
 				if (isTween)
 				{
-					Vector3 convertedIMaxPosition3 = LandScapeUIUtility.GetConvertedIMaxPosition(Vector3.zero, LandScapeUIUtility.AlignmentType.Alignment_Top);
-					TweenManager.GetSharedInstance().PositionEase(this._topUIAnchor.gameObject, TweenManager.EaseType.EaseOutQuad, convertedIMaxPosition3, 0.5f, true, false, null, null);
+					Vector3 topShowPos = LandScapeUIUtility.GetConvertedIMaxPosition(Vector3.zero, LandScapeUIUtility.AlignmentType.Alignment_Top);
+					TweenManager.GetSharedInstance().PositionEase(this._topUIAnchor.gameObject, TweenManager.EaseType.EaseOutQuad, topShowPos, 0.5f, true, false, null, null);
 					TweenManager.GetSharedInstance().PositionEase(this._leftArrowSprite.gameObject, TweenManager.EaseType.EaseOutQuad, new Vector3(-512f, 0f, 0f), 0.5f, true, false, null, null);
 					TweenManager.GetSharedInstance().PositionEase(this._rightArrowSprite.gameObject, TweenManager.EaseType.EaseOutQuad, new Vector3(512f, 0f, 0f), 0.5f, true, false, null, null);
 				}
 				else
 				{
-					Vector3 convertedIMaxPosition4 = LandScapeUIUtility.GetConvertedIMaxPosition(Vector3.zero, LandScapeUIUtility.AlignmentType.Alignment_Top);
-					this._topUIAnchor.localPosition = convertedIMaxPosition4;
+					Vector3 topShowPos = LandScapeUIUtility.GetConvertedIMaxPosition(Vector3.zero, LandScapeUIUtility.AlignmentType.Alignment_Top);
+					this._topUIAnchor.localPosition = topShowPos;
 					this._leftArrowSprite.transform.localPosition = new Vector3(-512f, 0f, 0f);
 					this._rightArrowSprite.transform.localPosition = new Vector3(512f, 0f, 0f);
 				}
@@ -772,8 +772,8 @@ public class GameUIController : MonoBehaviour
 		this._distanceLabel.enabled = false;
 		for (int i = 0; i < this._topUIAnchor.childCount; i++)
 		{
-			GameObject gameObject = this._topUIAnchor.GetChild(i).gameObject;
-			gameObject.SetActive(false);
+			GameObject child = this._topUIAnchor.GetChild(i).gameObject;
+			child.SetActive(false);
 		}
 		this._feverGauge.gameObject.SetActive(true);
 	}
@@ -853,17 +853,17 @@ public class GameUIController : MonoBehaviour
 		if (isOn)
 		{
 			this._cinematicUIAnchor.gameObject.SetActive(true);
-			Vector3 convertedIMaxPosition = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, 321f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Top);
-			TweenManager.GetSharedInstance().PositionEase(this._topCinematicSprite.gameObject, TweenManager.EaseType.Linear, convertedIMaxPosition, 1f, true, false, null, null);
-			convertedIMaxPosition = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, -321f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Bottom);
-			TweenManager.GetSharedInstance().PositionEase(this._bottomCinematicSprite.gameObject, TweenManager.EaseType.Linear, convertedIMaxPosition, 1f, true, false, null, null);
+			Vector3 targetPos = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, 321f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Top);
+			TweenManager.GetSharedInstance().PositionEase(this._topCinematicSprite.gameObject, TweenManager.EaseType.Linear, targetPos, 1f, true, false, null, null);
+			targetPos = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, -321f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Bottom);
+			TweenManager.GetSharedInstance().PositionEase(this._bottomCinematicSprite.gameObject, TweenManager.EaseType.Linear, targetPos, 1f, true, false, null, null);
 		}
 		else
 		{
-			Vector3 convertedIMaxPosition2 = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, 420f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Top);
-			TweenManager.GetSharedInstance().PositionEase(this._topCinematicSprite.gameObject, TweenManager.EaseType.Linear, convertedIMaxPosition2, 1f, true, false, null, null);
-			convertedIMaxPosition2 = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, -420f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Bottom);
-			TweenManager.GetSharedInstance().PositionEase(this._bottomCinematicSprite.gameObject, TweenManager.EaseType.Linear, convertedIMaxPosition2, 1f, true, false, new EventHandler(this.CinematicUIOffEvent), null);
+			Vector3 targetPos = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, 420f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Top);
+			TweenManager.GetSharedInstance().PositionEase(this._topCinematicSprite.gameObject, TweenManager.EaseType.Linear, targetPos, 1f, true, false, null, null);
+			targetPos = LandScapeUIUtility.GetConvertedIMaxPosition(new Vector3(0f, -420f, 0f), LandScapeUIUtility.AlignmentType.Alignment_Bottom);
+			TweenManager.GetSharedInstance().PositionEase(this._bottomCinematicSprite.gameObject, TweenManager.EaseType.Linear, targetPos, 1f, true, false, new EventHandler(this.CinematicUIOffEvent), null);
 		}
 	}
 
@@ -898,12 +898,12 @@ public class GameUIController : MonoBehaviour
 
 	public void PlayGetGoldUIEffect(int goldValue, float scale = 2f)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefab/Effect/GetCoinLabel")) as GameObject;
-		gameObject.transform.parent = this._gameUIAnchor.transform;
-		gameObject.transform.localScale = new Vector3(scale, scale, scale);
-		gameObject.transform.localPosition = new Vector3(0f, -50f, -50f);
-		gameObject.GetComponent<UILabel>().text = "+" + goldValue;
-		base.StartCoroutine(this.GetGoldUICoroutine(gameObject));
+		GameObject coinLabel = UnityEngine.Object.Instantiate(Resources.Load("Prefab/Effect/GetCoinLabel")) as GameObject;
+		coinLabel.transform.parent = this._gameUIAnchor.transform;
+		coinLabel.transform.localScale = new Vector3(scale, scale, scale);
+		coinLabel.transform.localPosition = new Vector3(0f, -50f, -50f);
+		coinLabel.GetComponent<UILabel>().text = "+" + goldValue;
+		base.StartCoroutine(this.GetGoldUICoroutine(coinLabel));
 	}
 
 	/// <summary>
@@ -915,11 +915,11 @@ public class GameUIController : MonoBehaviour
 		float V = 1100f;
 		Vector3 startPos = new Vector3(0f, -50f, -50f);
 		float time = 0f;
-		float angle = (UnityEngine.Random.value <= 0.5f) ? (95f + (float)UnityEngine.Random.Range(0, 10)) : (75f + (float)UnityEngine.Random.Range(0, 10));
+		float angle = (UnityEngine.Random.value <= 0.5f) ? (95f + UnityEngine.Random.Range(0, 10)) : (75f + UnityEngine.Random.Range(0, 10));
 		while (time < 1.5f)
 		{
-			float posX = V * Mathf.Cos(angle * 0.0174532924f) * time;
-			float posY = V * Mathf.Sin(angle * 0.0174532924f) * time - 1250f * time * time;
+			float posX = V * Mathf.Cos(angle * Mathf.Deg2Rad) * time;
+			float posY = V * Mathf.Sin(angle * Mathf.Deg2Rad) * time - 1250f * time * time;
 			uiObj.transform.localPosition = new Vector3(startPos.x + posX, startPos.y + posY, -50f);
 			time += Time.deltaTime;
 			yield return null;
@@ -952,8 +952,8 @@ public class GameUIController : MonoBehaviour
 		{
 			GameDataManager.SetIsHoverStarTrial(true);
 		}
-		int num = (int)BackgroundManager.GetSharedInstance().GetBackgroundTheme();
-		if (num >= 4 && !GameDataManager.GetIsHoverStarTrial())
+		int themeIndex = (int)BackgroundManager.GetSharedInstance().GetBackgroundTheme();
+		if (themeIndex >= 4 && !GameDataManager.GetIsHoverStarTrial())
 		{
 			GameDataManager.SetIsHoverStarTrial(true);
 			HoverStarTrialUIController.GetSharedInstance();
@@ -1137,13 +1137,13 @@ public class GameUIController : MonoBehaviour
 	/// </summary>
 	private void InteractionUIPopTweenEnd(object obj)
 	{
-		GameObject gameObject = obj as GameObject;
-		gameObject.transform.localPosition = new Vector3(-460f, 182f, 0f);
-		UILabel component = gameObject.transform.Find("PositiveLabel").GetComponent<UILabel>();
-		component.pivot = UIWidget.Pivot.Left;
-		component.alpha = 1f;
-		component.transform.localScale = Vector3.one;
-		component.transform.localPosition = new Vector3(88f, 2f, 0f);
+		GameObject uiObject = obj as GameObject;
+		uiObject.transform.localPosition = new Vector3(-460f, 182f, 0f);
+		UILabel positiveLabel = uiObject.transform.Find("PositiveLabel").GetComponent<UILabel>();
+		positiveLabel.pivot = UIWidget.Pivot.Left;
+		positiveLabel.alpha = 1f;
+		positiveLabel.transform.localScale = Vector3.one;
+		positiveLabel.transform.localPosition = new Vector3(88f, 2f, 0f);
 	}
 
 	public Vector3 GetGoldUIPos()
