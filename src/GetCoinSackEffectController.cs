@@ -42,8 +42,8 @@ public class GetCoinSackEffectController : MonoBehaviour
 			}
 
 			_coinObjectList.Add(obj);
-			_startVelocityList.Add(isMission ? 300.0f + (float)Random.Range(0, 200) : 800.0f + (float)Random.Range(0.0f, 300.0f));
-			_angleList.Add(80 + (float)Random.Range(0, 20));
+			_startVelocityList.Add(isMission ? 300.0f + Random.Range(0, 200) : 800.0f + Random.Range(0.0f, 300.0f));
+			_angleList.Add(80 + Random.Range(0, 20));
 			_lifeTime.Add(0.5f + Random.value * 0.5f);
 		}
 
@@ -78,8 +78,8 @@ public class GetCoinSackEffectController : MonoBehaviour
 			obj.transform.localScale = value == 1 ? new Vector3(20.0f, 20.0f, 20.0f): new Vector3(40.0f, 40.0f, 40.0f);
 
 			_coinObjectList.Add(obj);
-			_startVelocityList.Add(isMission ? 300.0f + (float)Random.Range(0, 200) : 800.0f + (float)Random.Range(0, 300));
-			_angleList.Add(80 + (float)Random.Range(0, 20));
+			_startVelocityList.Add(isMission ? 300.0f + Random.Range(0, 200) : 800.0f + Random.Range(0, 300));
+			_angleList.Add(80 + Random.Range(0, 20));
 			// Lifetimes step up by 0.02 s per bill, so bills arrive one after another. For
 			// example, 5 bills land between 0.50 and 0.58 s.
 			_lifeTime.Add(0.5f + i * 0.02f);
@@ -115,10 +115,10 @@ public class GetCoinSackEffectController : MonoBehaviour
             GameUIController.GetSharedInstance().PlayGetGoldCashEffect(_isCoin);
 		}
 
-		GameObject obj2 = (GameObject)Instantiate(Resources.Load("Prefab/UI/DailyCoinGetEffect"));
-		obj2.transform.position = destroyObj.transform.position;
+		GameObject getEffect = (GameObject)Instantiate(Resources.Load("Prefab/UI/DailyCoinGetEffect"));
+		getEffect.transform.position = destroyObj.transform.position;
 
-		Destroy(obj2, 2.0f);
+		Destroy(getEffect, 2.0f);
 
 		// When this is the last child, destroying the parent removes it along with the coin.
 		if (transform.childCount == 1)

@@ -443,9 +443,8 @@ public class GhostRiderController : MonoBehaviour {
                     _ridiculeTime = 3;
                     
                     // 애니메이션 플레이
-                    string[] array = Constants._aniNameGhostRidicule;
                     // Picks one of the first four taunt clips; the array must hold at least four.
-                    CrossfadeAnimation(array[Random.Range(0, 4)], 0.3f);
+                    CrossfadeAnimation(Constants._aniNameGhostRidicule[Random.Range(0, 4)], 0.3f);
                 }
             }
         }
