@@ -41,8 +41,8 @@ public class CustomKeyboardController : MonoBehaviour {
 			//새롭게 생성
 			GameObject pInstance = GameObject.Instantiate(Resources.Load("Prefab/UI/CustomKeyboard")) as GameObject;
 			
-			// The prefab must carry this component; the instance stays hidden until Awake shows
-			// it.
+			// The prefab must carry this component. Hiding the instance at once stops the show
+			// that Awake starts, so it stays hidden until a linked field is pressed.
 			_sharedInstance = pInstance.GetComponent<CustomKeyboardController>();
 			pInstance.SetActive(false);
 		}
@@ -73,7 +73,8 @@ public class CustomKeyboardController : MonoBehaviour {
 			UIEventListener.Get(pTempButton.gameObject).onPress += this.ProcessKeyButton;
 		}
 
-		// Waits one second before sliding in so the keyboard is not seen at its start position.
+		// Would slide in after a second; GetSharedInstance hides the new instance first, which
+		// stops this.
 		StartCoroutine(SetOnKeboard());
 	}
 	
