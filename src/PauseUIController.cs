@@ -83,8 +83,7 @@ public class PauseUIController : MonoBehaviour {
 	{
 		AudioManager.GetSharedInstance().PlayAudioSource("ButtonSound");
 		
-		// CloseUI also removes the back button handler, on every closing path.
-		BackButtonEventManager.GetSharedInstance().RemoveEventHandler(new EventHandler(CloseUI));
+		// CloseUI removes the back button handler.
 		CloseUI(null);
 	}
 	

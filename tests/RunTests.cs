@@ -71,6 +71,16 @@ public class RunTests
 		Play.Until(() => Active(name), 5);
 	}
 
+	// The tutorial's obstacle step: steer right at its prompt, then hit the obstacle all the same.
+	static void CrashIntoTheObstacle()
+	{
+		Play.Run("contact Player | " + Tile + "AvoidObstablesEventTrigger");
+		Play.Run("wait 1.2");
+		Play.Run("press " + Tutorial + "RightMoveButton");
+		Play.Run("release " + Tutorial + "RightMoveButton");
+		Play.Run("contact Player/Bike | " + Tile + "Obstacle");
+	}
+
 	// The offer runs out; the result counts up its figures.
 	static void WaitForResult()
 	{
@@ -104,11 +114,7 @@ public class RunTests
 		Play.Run("release " + Tutorial + "LeftMoveButton");
 
 		// A crash while dodging restarts the step at z 760 on the left lane; the tutorial's HP never runs out.
-		Play.Run("contact Player | " + Tile + "AvoidObstablesEventTrigger");
-		Play.Run("wait 1.2");
-		Play.Run("press " + Tutorial + "RightMoveButton");
-		Play.Run("release " + Tutorial + "RightMoveButton");
-		Play.Run("contact Player/Bike | " + Tile + "Obstacle");
+		CrashIntoTheObstacle();
 		Play.Run("wait 1.1");
 		Assert.Equal(-3f, Player.transform.position.x);
 		Assert.InRange(Player.transform.position.z, 760f, 770f);
@@ -172,11 +178,7 @@ public class RunTests
 		Play.Run("wait 1.2");
 		Play.Run("press " + Tutorial + "LeftMoveButton");
 		Play.Run("release " + Tutorial + "LeftMoveButton");
-		Play.Run("contact Player | " + Tile + "AvoidObstablesEventTrigger");
-		Play.Run("wait 1.2");
-		Play.Run("press " + Tutorial + "RightMoveButton");
-		Play.Run("release " + Tutorial + "RightMoveButton");
-		Play.Run("contact Player/Bike | " + Tile + "Obstacle");
+		CrashIntoTheObstacle();
 		Play.Run("wait 0.5");
 		Play.Run("click " + Tutorial + "Button_Skip");
 		Play.Run("wait 1");
