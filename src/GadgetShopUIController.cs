@@ -17,6 +17,7 @@ public class GadgetShopUIController : MonoBehaviour {
     private    GameObject    _gadgetBuyGuideEffect = null;
     private    GameObject    _gadgetUICloseEffect = null;
     private    UIButton    _skipButton = null;
+    private    bool[]    _isItemDimmed = null;
     
     public static    GadgetShopUIController    GetSharedInstance() {
         return    _sharedInstance;
@@ -33,6 +34,7 @@ public class GadgetShopUIController : MonoBehaviour {
         _gadgetAnchor = new    GameObject[4];
         _gadgetBuyButton = new    UIButton[4];
         _gadgetPriceLabel = new    UILabel[4];
+        _isItemDimmed = new    bool[4];
         for (int i = 0; i < 4; i++) {
             _gadgetAnchor[i] = transform.Find("ITEM/Item" + i).gameObject;
             _gadgetBuyButton[i] = _gadgetAnchor[i].transform.Find("BuyButton" + i).GetComponent<UIButton>();
@@ -63,9 +65,8 @@ public class GadgetShopUIController : MonoBehaviour {
 	}
     
     /// <summary>
-    /// Ends the forced tutorial step. The *5 reverses the 0.2 dimming applied elsewhere, so a
-    /// widget dimmed once returns to its original colour. A widget that was never dimmed is
-    /// brightened, clamped by the renderer.
+    /// Ends the forced tutorial step. The *5 reverses the 0.2 dimming applied elsewhere, on the
+    /// slots that are dimmed, so each returns to its original colour.
     /// </summary>
     private    void    BackButtonSkipEvent(object obj) {
         ShopUIController.GetSharedInstance().SetLobbyTutorialClear();
@@ -74,9 +75,12 @@ public class GadgetShopUIController : MonoBehaviour {
         GoldAndCashUIPanelController.GetSharedInstance().SetIsEnabled(true);
         for (int i = 0; i < 4; i++) {
             UIWidget[] widget = transform.Find("ITEM/Item" + i).GetComponentsInChildren<UIWidget>();
-            foreach (UIWidget w in widget) {
-                w.color = new Color(w.color.r * 5, w.color.g * 5, w.color.b * 5, w.color.a);
+            if (_isItemDimmed[i]) {
+                foreach (UIWidget w in widget) {
+                    w.color = new Color(w.color.r * 5, w.color.g * 5, w.color.b * 5, w.color.a);
+                }
             }
+            _isItemDimmed[i] = false;
             _gadgetBuyButton[i].isEnabled = true;
         } 
         _gadgetUICloseEffect.gameObject.SetActive(false);
@@ -217,6 +221,7 @@ public class GadgetShopUIController : MonoBehaviour {
             foreach (UIWidget w in widget) {
                 w.color = new Color(w.color.r * 0.2f, w.color.g * 0.2f, w.color.b * 0.2f, w.color.a);
             }
+            _isItemDimmed[0] = true;
             _gadgetBuyButton[0].isEnabled = false;
             _gadgetBuyGuideEffect.SetActive(false);
             _gadgetUICloseEffect.SetActive(true);
@@ -307,9 +312,12 @@ public class GadgetShopUIController : MonoBehaviour {
                 _gadgetUICloseEffect.gameObject.SetActive(false);
                 for (int i = 1; i < 4; i++) {
                     UIWidget[] widget = transform.Find("ITEM/Item" + i).GetComponentsInChildren<UIWidget>();
-                    foreach (UIWidget w in widget) {
-                        w.color = new Color(w.color.r * 0.2f, w.color.g * 0.2f, w.color.b * 0.2f, w.color.a);
+                    if (!_isItemDimmed[i]) {
+                        foreach (UIWidget w in widget) {
+                            w.color = new Color(w.color.r * 0.2f, w.color.g * 0.2f, w.color.b * 0.2f, w.color.a);
+                        }
                     }
+                    _isItemDimmed[i] = true;
                     _gadgetBuyButton[i].isEnabled = false;
                 }   
                 BackButtonEventManager.GetSharedInstance().AddEventHandler(BackButtonCloseEvent);
@@ -320,13 +328,15 @@ public class GadgetShopUIController : MonoBehaviour {
                 _gadgetBuyGuideEffect.SetActive(false);
                 _skipButton.gameObject.SetActive(false);
                 _gadgetUICloseEffect.gameObject.SetActive(false);
-                // The *5 pass assumes the items were dimmed by a previous tutorial open. Opening
-                // the shop more than once without dimming would keep multiplying the colours.
+                // The *5 pass undoes the tutorial's dimming on the slots that are still dimmed.
                 for (int i = 0; i < 4; i++) {
                     UIWidget[] widget = transform.Find("ITEM/Item" + i).GetComponentsInChildren<UIWidget>();
-                    foreach (UIWidget w in widget) {
-                        w.color = new Color(w.color.r * 5.0f, w.color.g * 5.0f, w.color.b * 5.0f, w.color.a);
+                    if (_isItemDimmed[i]) {
+                        foreach (UIWidget w in widget) {
+                            w.color = new Color(w.color.r * 5.0f, w.color.g * 5.0f, w.color.b * 5.0f, w.color.a);
+                        }
                     }
+                    _isItemDimmed[i] = false;
                     _gadgetBuyButton[i].isEnabled = true;
                 }   
                 BackButtonEventManager.GetSharedInstance().AddEventHandler(BackButtonCloseEvent);

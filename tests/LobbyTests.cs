@@ -215,6 +215,7 @@ public class LobbyTests
 		Assert.Null(Play.Shown(Center + "NextButton"));
 		Play.Run("click " + Tutorial + "LobbyTutorialGadgetButton");
 		Assert.False(GameObject.Find("UI Root/GadgetShopUI/ITEM/Item1/BuyButton1").GetComponent<UIButton>().isEnabled);
+		Assert.Equal(new Color(0.2f, 0.2f, 0.2f, 1), GameObject.Find("UI Root/GadgetShopUI/ITEM/Item1/BuyButton1/Label_Price").GetComponent<UILabel>().color);
 		Play.Run("click UI Root/GadgetShopUI/ITEM/Item0/BuyButton0");
 		Assert.True(GameDataManager.GetIsLobbyTutorialClear());
 		Assert.Equal(0, GameDataManager.GetGold());
@@ -240,6 +241,15 @@ public class LobbyTests
 		Lobby(Rewarded + ",\"IsPurchaseStarterPack\":\"i:1\"");
 		Assert.Null(Play.Shown("UI Root/LobbyTutorialUI(Clone)"));
 		Assert.True(GameDataManager.GetIsLobbyTutorialClear());
+
+		// Skipped inside the gadget shop, each slot gets back its own colour, and keeps it at the next opening.
+		Lobby(Rewarded);
+		Play.Run("click UI Root/LobbyTutorialUI(Clone)/LobbyTutorialGadgetButton");
+		Play.Run("click UI Root/GadgetShopUI/Button_Skip");
+		Assert.True(GameDataManager.GetIsLobbyTutorialClear());
+		Play.Run("click UI Root/GadgetShopUI/Button_Close");
+		Play.Run("click " + Own + "InstantItemButton1");
+		Assert.All(GameObject.Find("UI Root/GadgetShopUI/ITEM").GetComponentsInChildren<UILabel>(), price => Assert.Equal(Color.white, price.color));
 		Assert.Empty(Engine.Exceptions);
 	}
 
