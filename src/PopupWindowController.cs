@@ -190,23 +190,23 @@ public class PopupWindowController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Back acts as OK when OK is the only button, and as Cancel otherwise. The handler runs before
-	/// the close animation starts.
+	/// Back acts as OK when OK is the only button, and as Cancel otherwise. The close animation
+	/// starts before the handler runs, so the handler may open another popup.
 	/// </summary>
 	private void BackButtonEventHandler(object obj ) {
 		if(_isOnlyOkButton){
 			AudioManager.GetSharedInstance().PlayAudioSource("ButtonSound");
+			SetOffSystemPopup(null);
 			if(_okButtonEventHandler != null ) { 
 				_okButtonEventHandler(_okButtonEventObj);
 			}
-			SetOffSystemPopup(null);
 		}
 		else{
 			AudioManager.GetSharedInstance().PlayAudioSource("ButtonSound");
+			SetOffSystemPopup(null);
 			if(_cancelButtonEventHandler != null) {
 				_cancelButtonEventHandler(_cancelButtonEventObj); 
 			}
-			SetOffSystemPopup(null);
 		}
 	}
 
@@ -219,25 +219,25 @@ public class PopupWindowController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The caller's handler runs before deregistration, so it may open another popup, which
-	/// registers a fresh back handler.
+	/// The caller's handler runs after deregistration and the close, so it may open another popup,
+	/// which registers a fresh back handler.
 	/// </summary>
 	private void ProcessOkButton( GameObject uiObject) {
 		AudioManager.GetSharedInstance().PlayAudioSource("ButtonSound");
+		BackButtonEventManager.GetSharedInstance().RemoveEventHandler( BackButtonEventHandler );
+		SetOffSystemPopup(null);
 		if(_okButtonEventHandler != null ) { 
 			_okButtonEventHandler(_okButtonEventObj);
 		}
-		BackButtonEventManager.GetSharedInstance().RemoveEventHandler( BackButtonEventHandler );
-		SetOffSystemPopup(null);
 	}
 	
 	private void ProcessCancelButton( GameObject uiObject) {
 		AudioManager.GetSharedInstance().PlayAudioSource("ButtonSound");
+		BackButtonEventManager.GetSharedInstance().RemoveEventHandler( BackButtonEventHandler );
+		SetOffSystemPopup(null);
 		if(_cancelButtonEventHandler != null) {
 			_cancelButtonEventHandler(_cancelButtonEventObj); 
 		}
-		BackButtonEventManager.GetSharedInstance().RemoveEventHandler( BackButtonEventHandler );
-		SetOffSystemPopup(null);
 	}
 	#endregion
 }

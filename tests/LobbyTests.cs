@@ -401,6 +401,16 @@ public class LobbyTests
 			Engine.Play(0.5f);
 			Assert.False(Play.PopupOpen());
 		}
+		// An OK handler may open the next popup, which stays open and is closed by its own back key.
+		PopupWindowController popup = PopupWindowController.GetSharedInstance();
+		popup.SetOnSystemPopupWithLocalizationId("ERROR", "ERROR_INFO", o => popup.SetOnSystemPopupWithLocalizationId("NO_CASH", "NO_CASH_INFO"), null, null, null, true);
+		Play.Run("click " + Popup + "OKButton");
+		Engine.Play(0.5f);
+		Assert.True(Play.PopupOpen());
+		Assert.Equal("Not Enough Cash", Play.Label(Popup + "TitleLabel"));
+		Play.Run("key escape");
+		Engine.Play(0.5f);
+		Assert.False(Play.PopupOpen());
 		Assert.Equal(ShopUIController.BikeUnlockState.Locked, State(3));
 		Assert.Equal(ShopUIController.BikeUnlockState.Locked, State(5));
 		Assert.False(GameDataManager.GetIsPurchaseStarterPack() || GameDataManager.GetIsPurchaseMasterPack());
